@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//修改预制物层级工具
+[ExecuteInEditMode]
+public class ChangePrefabLayerTool : MonoBehaviour
+{
+}

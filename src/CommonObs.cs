@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Obstacle with no added behaviour beyond ObstacleBase.
+/// </summary>
+public class CommonObs : ObstacleBase {
+}

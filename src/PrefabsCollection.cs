@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// prefab收集类
+/// </summary>
+[ExecuteInEditMode]
+public class PrefabsCollection : MonoBehaviour
+{
+}

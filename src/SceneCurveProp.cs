@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SceneCurveProp : PropBase
+{
+    /// <summary>
+    /// Picking this up does nothing, and the base GetItem is not called.
+    /// </summary>
+    public override void GetItem()
+    {
+    }
+}

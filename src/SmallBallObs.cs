@@ -1,0 +1,9 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// All behaviour comes from BallObs.
+/// </summary>
+public class SmallBallObs : BallObs
+{
+}
