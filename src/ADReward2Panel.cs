@@ -131,7 +131,7 @@ public class ADReward2Panel : BasePanel
             MonoSingletonBase<GameController>.Instance.Resume();
         };
         OnGet(propType1);
-        RewardPanel.Instance.InitData((int)propType1);
+        RewardPanel.Instance.InitData((int)propType1, 1);
         UIManager.Instance.ShowPanel(PanelType.RewardPanel);
     }
 
@@ -155,7 +155,7 @@ public class ADReward2Panel : BasePanel
             MonoSingletonBase<GameController>.Instance.Resume();
         };
         OnGet(propType2);
-        RewardPanel.Instance.InitData((int)propType2);
+        RewardPanel.Instance.InitData((int)propType2, 1);
         UIManager.Instance.ShowPanel(PanelType.RewardPanel);
     }
 
@@ -200,11 +200,11 @@ public class ADReward2Panel : BasePanel
                         // next.
                         RewardPanel.Instance.OnClose = () =>
                         {
-                            GetRollChangePanel.Instance.InitData();
+                            GetRollChangePanel.Instance.InitData(null);
                             UIManager.Instance.ShowPanel(PanelType.GetRollChangePanel);
                         };
                     }
-                    RewardPanel.Instance.InitData(new[] { (int)propType1, (int)propType2 });
+                    RewardPanel.Instance.InitData(new[] { (int)propType1, (int)propType2 }, new[] { 1, 1 });
                     UIManager.Instance.ShowPanel(PanelType.RewardPanel);
                 }
                 else

@@ -109,9 +109,9 @@ public class ADReward3Panel : BasePanel
             PropType.DoubleScore,
             PropType.Aircraft
         };
-        // Aircraft is offered only in the MiddleWit scene type. In every other scene the pool
+        // Aircraft is offered only in the Ocean scene type. In every other scene the pool
         // holds four power-ups.
-        if (SingletonBase<GameData>.Instance.CurRunSceneType != RunSceneType.MiddleWit)
+        if (SingletonBase<GameData>.Instance.CurRunSceneType != SceneType.Ocean)
         {
             typeLst.Remove(PropType.Aircraft);
         }

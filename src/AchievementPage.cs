@@ -47,8 +47,8 @@ public class AchievementPage : BasePage
     /// <param name="delay"></param>
     public void ShowTween(float delay = 0)
     {
-        // Nothing animates while the task page is showing its Complete list.
-        if (TaskPage.Instance.CurPageType == ListPageType.Complete)
+        // Nothing animates while the task page is showing its main-line list.
+        if (TaskPage.Instance.CurPageType == TaskPageType.MainLine)
             return;
         isShowPage = true;
         shadowData.transform.localScale = Vector2.zero;

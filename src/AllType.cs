@@ -742,3 +742,209 @@ public enum FingerDirection
     Horizontal,
     Vertical,
 }
+
+/// <summary>
+/// City to City5 are 0 to 4, the same numbers as PlayerData.CurCityIndex, which is cast to this
+/// type. Section rows name members by their text (Enum.Parse), and SectionSettingData indexes its
+/// arrays by the number, so keep the order and the spelling.
+/// </summary>
+public enum SceneType
+{
+    City = 0,
+    City2 = 1,
+    City3 = 2,
+    City4 = 3,
+    City5 = 4,
+    SkyCity = 5,
+    Ocean = 6,
+    Null = 7,
+    Normal = 8,
+}
+
+/// <summary>
+/// Consecutive from One: the section builder steps to the next speed with +1 up to Four.
+/// </summary>
+public enum SpeedType
+{
+    One = 0,
+    Two = 1,
+    Three = 2,
+    Four = 3,
+}
+
+/// <summary>
+/// Silver, Gold and XR are the chest item ids of TreasureSetting (1 to 3). The sky city's boxes are
+/// chests of the same ids: EquipBox is the Gold (equipment) chest and RoleEffectBox the XR (role)
+/// chest.
+/// </summary>
+public enum TreasureType
+{
+    Silver = 1,
+    Gold = 2,
+    XR = 3,
+    EquipBox = Gold,
+    RoleEffectBox = XR,
+}
+
+public enum TreasureState
+{
+    None = 0,
+    Lock = 1,
+    UnLock = 2,
+    RemianingTime = 3,
+    Buy = 4,
+    Get = 5,
+}
+
+/// <summary>
+/// 小红点节点类型. None is the default and means "no parent".
+/// </summary>
+public enum TrackPointType
+{
+    None,
+    AchRedDot,
+    AchievementTap,
+    BottomTask,
+    BottomCity,
+    BottomEquip,
+    BuildingItem,
+    DailyTaskGetBtn,
+    DailyTaskRedDot,
+    MainLineTap,
+    EquipWingItem,
+    EquipWingPageTap,
+    EquipPlaneItem,
+    EquipPlanePageTap,
+    SignRedDot,
+    MainFreeToy,
+    ScorePanelFreeToy,
+}
+
+/// <summary>
+/// 主线任务类型. The task table names these members by their text (Enum.Parse), so keep the
+/// spelling.
+/// </summary>
+public enum TaskType
+{
+    SingleColletScore,
+    CityUpgrade,
+    CityMaxUpgrade,
+    EquipUpgrade,
+    CollectPlane,
+    CollectWing,
+    SceneColletScore,
+    CollectPlaneAndWing,
+    PlaneAndWingUpgrade,
+    RoleUpgrade,
+    CollectCoin,
+    RunCount,
+    SkipRoadblocks,
+    HitMonsterCount,
+    EnterSecretArea,
+    EnterSkyCount,
+    EnterTransferGate,
+    ColletTreasure,
+    OpenTreasure,
+    FinishAllDailyTask,
+}
+
+public enum TaskPageType
+{
+    MainLine,
+    Achievement,
+}
+
+public enum SoundName
+{
+    ButtonClick,
+    StartGame,
+    HitMonster,
+    NewRole,
+    OpenTreasureGetProp,
+    AttackWave,
+    Move,
+    Fly,
+    FlyEnd,
+    ShieldExplore,
+    Flash,
+    Fire,
+    SceneDestroy,
+    BuildUpgrade,
+    GetEnergy,
+    GetCheckPointProp,
+    GetProp,
+    Fight,
+    Trailing,
+    RoleAppear,
+    Bus,
+    SpeedUp,
+    CountDown,
+    TurntableAppear,
+    Reward,
+    RoleSelect,
+    WinMusic,
+}
+
+public enum AtlasType
+{
+    UIAtlas,
+}
+
+/// <summary>
+/// The role table names these members by their text (Enum.Parse), so keep the spelling.
+/// </summary>
+public enum RoleEffectType
+{
+    AddEnergy,
+    AddKill,
+    AddScore,
+}
+
+/// <summary>
+/// The number is the turntable's id in TurnTableSetting.
+/// </summary>
+public enum TurnTableType
+{
+    CheckpointTurnTable = 1,
+    ADTurnTable = 2,
+}
+
+public enum GiftEventType
+{
+    Activate,
+    Auto,
+    Show,
+    Click,
+    Pay,
+}
+
+/// <summary>
+/// Sign-in days are 1 to 7, so NoSign (0) stands for no day signed yet.
+/// </summary>
+public enum SignEnum
+{
+    NoSign = 0,
+}
+
+/// <summary>
+/// 游戏的语言 (BuildSetting.languageType); Chinese is the default.
+/// </summary>
+public enum LanguageType
+{
+    Chinese = 0,
+    English = 1,
+}
+
+/// <summary>
+/// Only a field type (MonsterConfig.actionType); no code reads a member.
+/// </summary>
+public enum ActionType
+{
+}
+
+/// <summary>
+/// Only a field type (RoadBase.roadType); no code reads a member.
+/// </summary>
+public enum RoadType
+{
+}

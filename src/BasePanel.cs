@@ -87,6 +87,13 @@ public class BasePanel : MonoBehaviour
     {
     }
 
+    /// <summary>
+    /// UIManager.HidePanel calls this after Hide.
+    /// </summary>
+    public virtual void OnClosing()
+    {
+    }
+
     public virtual void ChangeTab(int tabIndex)
     {
 

@@ -101,7 +101,7 @@ public class BottomPage : BasePage {
             if (cityRedDot.activeInHierarchy) { cityRedDot.SetActive(false); }
             return;
         }
-        if (GuidePanel.Instance.CurGuideStep != GuideStep.None) {
+        if (GuidePanel.Instance.CurGuideStep != GuideStep.Null) {
             if (cityRedDot.activeInHierarchy) { cityRedDot.SetActive(false); }
             return;
         } else {

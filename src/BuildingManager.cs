@@ -2,7 +2,6 @@ using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using VacuumShaders.CurvedWorld;
 
 /// <summary>
 /// Drives the staged building-upgrade sequence and owns the list of city items, indexed from 0 in
@@ -262,7 +261,7 @@ public class BuildingManager : MonoSingletonBase<BuildingManager> {
     public void ShowParticle() {
         CharacterInstance ci = MonoSingletonBase<CharacterShowManager>.Instance.GetCharacter();
         Transform modelTran = ci.modelTran;
-        SceneParticleController.Instance.PlayParticle("tx_city_characterShow_01", modelTran.position + new Vector3(0f, 1.6f, 0f));
+        SceneParticleController.Instance.PlayParticle("tx_city_characterShow_01", modelTran.position + new Vector3(0f, 1.6f, 0f), 1);
     }
 
     public void ShowHitMonsterParticle() {

@@ -64,7 +64,7 @@ public class CashLuckyRewardPanel : BasePanel
         base.Show();
 
         // The analytics count is read before the increment, so the first popup ever reports 0.
-        CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.CashGift_AdShow, new string[] { "count", SingletonBase<PlayerCashTurnTableData>.Instance.AdLuckyAward.ToString() });
+        CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.LuckyAward, new string[] { "count", SingletonBase<PlayerCashTurnTableData>.Instance.AdLuckyAward.ToString() });
         SingletonBase<PlayerCashTurnTableData>.Instance.AdLuckyAward += 1;
 
         if (isNeedPause)
@@ -175,7 +175,7 @@ public class CashLuckyRewardPanel : BasePanel
         List<float> pList = CashTurnTableSetting.Instance.cashRewardLottery.Select(x => x.pb).ToList();
 
         // Deep clone so that changing pb here never alters the shared setting.
-        List<CashRewardLottery> newConfigList = Util.DeepCloneObject(CashTurnTableSetting.Instance.cashRewardLottery);
+        List<CashRewardLottery> newConfigList = Util.DeepCloneObject<List<CashRewardLottery>>(CashTurnTableSetting.Instance.cashRewardLottery);
         for (int i = 0; i < newConfigList.Count; i++)
         {
             float progress = GetFreeToyProgree(newConfigList[i].propType);

@@ -15,7 +15,7 @@ public class CashTurnTableMgr : MonoSingletonBase<CashTurnTableMgr>
     {
         // Rolls a wheel slot and reports the reward and the angle to stop at.
         List<float> propWeights = CashTurnTableSetting.Instance.cashRewardLottery.Select(x => x.pb).ToList();
-        List<CashRewardLottery> list = Util.DeepCloneObject(CashTurnTableSetting.Instance.cashRewardLottery);
+        List<CashRewardLottery> list = Util.DeepCloneObject<List<CashRewardLottery>>(CashTurnTableSetting.Instance.cashRewardLottery);
         for (int i = 0; i < list.Count; i++)
         {
             // Progress is a fraction of the maximum, e.g. 26 of 52 gives 0.5.

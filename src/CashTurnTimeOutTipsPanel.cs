@@ -1,6 +1,5 @@
 using DG.Tweening;
 using System;
-using TDK.Game;
 using UnityEngine;
 using UnityEngine.UI;
 

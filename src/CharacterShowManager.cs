@@ -141,7 +141,7 @@ public class CharacterShowManager : MonoSingletonBase<CharacterShowManager>
             if (animStateInfo.IsName(AnimatorNameDefine.IdleState))
             {
                 //检测当前栏位没有面板显示
-                if (UIManager.Instance.CurPanelType == UIPanelType.None)
+                if (UIManager.Instance.CurPanelType == PanelType.None)
                 {
                     curModel.animManager.Show(1, null);
                 }

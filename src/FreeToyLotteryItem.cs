@@ -37,12 +37,12 @@ public class FreeToyLotteryItem : MonoBehaviour
     {
         lotterySetting = setting;
         // Looked up even for an invalid type; it is only used inside the branch that excludes
-        // Invaild.
+        // None.
         toysSetting = FreeToySetting.Instance.GetFreeToy(setting.freeToyType);
         // Both states are hidden first so reused items never show reward and no-reward together.
         rewardGo.gameObject.SetActive(false);
         noRewardGo.gameObject.SetActive(false);
-        if (lotterySetting.freeToyType != FreeToyType.Invaild)
+        if (lotterySetting.freeToyType != FreeToyType.None)
         {
             string iconName = toysSetting.bgName;
             rewardBg.sprite = AtlasManager.Instance.GetSprite(AtlasType.UIAtlas, iconName);

@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using System.Collections;
 using UnityEngine;
-using VacuumShaders.CurvedWorld;
 
 public class GameController : MonoSingletonBase<GameController>
 {

@@ -48,7 +48,7 @@ public class GoCashTurnTablePanel : BasePanel
     {
         base.Show();
         // Logs the count before the increment, so the first show reports zero.
-        CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.LuckyDraw_Show, new string[]
+        CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.LuckyDraw, new string[]
         {
             "count",SingletonBase<PlayerCashTurnTableData>.Instance.AdLuckyDraw.ToString(),
         });

@@ -86,7 +86,7 @@ public class HandPanel : MonoSingletonBase<HandPanel> {
                 // decoded from the enum value.
                 bool isCombie = showType == HandShowType.EquipPagePlaneCombie || showType == HandShowType.EquipPageWingCombie;
                 bool isPlane = showType == HandShowType.EquipPagePlaneCombie || showType == HandShowType.EquipPagePlaneUpgrade;
-                EquipPageType type = isPlane ? EquipPageType.PLANE : EquipPageType.WING;
+                EquipPageType type = isPlane ? EquipPageType.Plane : EquipPageType.Wing;
                 // The equip page must switch tabs before GetHandBtn is called, so the button is
                 // looked up on the tab that is now showing.
                 EquipPage.Instance.ShowPage(type);

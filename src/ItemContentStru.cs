@@ -1,7 +1,4 @@
 using UnityEngine;
-using NewResourceSolution;
-using RedDot;
-using Framework;
 
 public class ItemContentStru
 {

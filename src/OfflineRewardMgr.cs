@@ -50,7 +50,7 @@ public class OfflineRewardMgr : MonoSingletonBase<OfflineRewardMgr>
         }
 
         // While a guide step runs, this returns without ending the check, so polling retries.
-        if (MonoSingletonBase<GuidePanel>.Instance.CurGuideStep != GuideStep.None)
+        if (MonoSingletonBase<GuidePanel>.Instance.CurGuideStep != GuideStep.Null)
             return;
 
         // The flag is set before ShowPanel so no later tick opens the panel twice.

@@ -205,10 +205,10 @@ public class OpenTreasurePanel : BasePanel
         string bgEffName = "tx-djkg3";
         string bgEffName2 = "tx-djkg";
         string bgEffName3 = "tx-djkg2";
-        // Jewels, capsules and every fragment type from NormalClip to ENERGY get the yellow
+        // Jewels, capsules and every fragment type from Plane_Clip_1_1 to Wing_Clip_3_3 get the yellow
         // background and effects; all other types use blue. The same test picks the glow below and
         // must be kept in step with it.
-        if (propType == PropType.Jewel || propType == PropType.Capsule || (propType >= PropType.NormalClip && propType <= PropType.ENERGY))
+        if (propType == PropType.Jewel || propType == PropType.Capsule || (propType >= PropType.Plane_Clip_1_1 && propType <= PropType.Wing_Clip_3_3))
         {
             bgName = "bg-daoju-huang";
             bgEffName = "tx-djkg3-h";
@@ -239,7 +239,7 @@ public class OpenTreasurePanel : BasePanel
         node14.AppendCallback(() =>
         {
             AudioManager.Instance.PlaySound(SoundName.OpenTreasureGetProp);
-            if (propType == PropType.Jewel || propType == PropType.Capsule || (propType >= PropType.NormalClip && propType <= PropType.ENERGY))
+            if (propType == PropType.Jewel || propType == PropType.Capsule || (propType >= PropType.Plane_Clip_1_1 && propType <= PropType.Wing_Clip_3_3))
             {
                 // itemGoEffs needs at least two entries: index 1 is the yellow effect and index 0
                 // the white one.
@@ -283,12 +283,12 @@ public class OpenTreasurePanel : BasePanel
                 });
             node15.SetDelay(offset);
         }
-        else if (propType >= PropType.NormalClip && propType <= PropType.ENERGY)
+        else if (propType >= PropType.Plane_Clip_1_1 && propType <= PropType.Wing_Clip_3_3)
         {
             int id = SingletonBase<EquipClipData>.Instance.GetEquipId((int)propType);
-            // Fragment types up to PLANEDAMAGE read plane data; the rest of the fragment range
+            // Fragment types up to Plane_Clip_4_3 read plane data; the rest of the fragment range
             // reads wing data.
-            if (propType <= PropType.PLANEDAMAGE)
+            if (propType <= PropType.Plane_Clip_4_3)
             {
                 string img = SingletonBase<EquipPlaneData>.Instance.GetImg(id);
                 equipIcon.sprite = MonoSingletonBase<AtlasManager>.Instance.GetSprite(AtlasType.UIAtlas, img);

@@ -4,8 +4,6 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 using DG.Tweening;
-using CashLuckyRuntimeData;
-using CashLuckyStaticData;
 
 /// <summary>
 /// Pause menu: it pauses the game on Show and resumes it on Hide, switches music and sound, and

@@ -189,10 +189,10 @@ public class PlayerData : IJsonData<PlayerData>
     {
         // Chip props return early; only Energy, Crystal, Jewel and Capsule reach SetPropNum, and
         // any other type falls through the switch without being stored.
-        if (propType >= PropType.PlaneChip_0 && propType <= PropType.PlaneChip_11)
+        if (propType >= PropType.Plane_Clip_1_1 && propType <= PropType.Plane_Clip_4_3)
         {
-            // Only for PlaneChip_ members: the digit at index 11 of the enum member's name is read
-            // as the chip type and the digit at index 13 as the plane id. Each is read as one
+            // Only for Plane_Clip_a_b members: the digit at index 11 of the enum member's name (a,
+            // the plane) and the digit at index 13 (b, the clip) go to AddPlaneClip. Each is read as one
             // character, so renaming these enum members or using two-digit values changes what is
             // parsed.
             int chipType = int.Parse(propType.ToString().Substring(11, 1));
@@ -201,9 +201,9 @@ public class PlayerData : IJsonData<PlayerData>
             SingletonBase<PlayerEquipData>.Instance.AddPlaneClip(chipType, planeId);
             return;
         }
-        if (propType >= PropType.WingChip_0 && propType <= PropType.WingChip_8)
+        if (propType >= PropType.Wing_Clip_1_1 && propType <= PropType.Wing_Clip_3_3)
         {
-            // Same scheme for WingChip_ members, with the digits at indexes 10 and 12 of the name.
+            // Same scheme for Wing_Clip_a_b members, with the digits at indexes 10 and 12 of the name.
             // Chips go to PlayerEquipData and never touch propInfo, so no change event fires here.
             int chipType = int.Parse(propType.ToString().Substring(10, 1));
             int planeId = int.Parse(propType.ToString().Substring(12, 1));

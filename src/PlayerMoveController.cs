@@ -194,7 +194,7 @@ public class PlayerMoveController : MonoBehaviour {
     void HandlePlayerAction(PlayerInputType input)
     {
         // Any new input cancels a queued jump.
-        if (input != PlayerInputType.None)
+        if (input != PlayerInputType.Null)
         {
             isPreJump = false;
         }

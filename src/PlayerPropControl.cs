@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using PathologicalGames;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Runs the timed power-ups; OnUpdate must be called every frame to count them down.

@@ -130,15 +130,15 @@ public class RebornPanel : BasePanel
        countDown = false;
        
        CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.Level_Reborn_ADClick,
-           CollectInfoEvent.Map("Level", (SingletonBase<PlayerData>.Instance.CurCityIndex + 1).ToString()));
+           "Level", (SingletonBase<PlayerData>.Instance.CurCityIndex + 1).ToString());
        MonoSingletonBase<AdManager>.Instance.ShowAD(ADType.RewardVideoAD, ADSpot.VideoReborn, (b) =>
        {
            if (b)
            {
                RoadBase roadBase = CreateSectionManager.Instance.GetCurRoad();
                CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.Level_Reborn_AD,
-                   CollectInfoEvent.Map("Level", (SingletonBase<PlayerData>.Instance.CurCityIndex + 1).ToString(),
-                       "SectionID", roadBase.sectionId.ToString()));
+                   "Level", (SingletonBase<PlayerData>.Instance.CurCityIndex + 1).ToString(),
+                       "SectionID", roadBase.sectionId.ToString());
                
                OnCloseClick();
                // With the wheel enabled, the revive runs as the wheel panel's callback instead of
@@ -197,8 +197,8 @@ public class RebornPanel : BasePanel
            
            RoadBase roadBase = CreateSectionManager.Instance.GetCurRoad();
            CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.Level_Reborn_Money,
-               CollectInfoEvent.Map("Level", (SingletonBase<PlayerData>.Instance.CurCityIndex + 1).ToString(),
-                   "SectionID", roadBase.sectionId.ToString()));
+               "Level", (SingletonBase<PlayerData>.Instance.CurCityIndex + 1).ToString(),
+                   "SectionID", roadBase.sectionId.ToString());
            
            OnCloseClick();
        }

@@ -350,7 +350,7 @@ public class ScorePanel : BasePanel
                     break;
                 }
                 else
-                    SingletonBase<DailyTaskCheckManager>.Instance.Check(DailyTaskType.ColletTreasure);
+                    SingletonBase<DailyTaskCheckManager>.Instance.Check(DailyTaskType.ColletTreasure, 1);
             }
         }
 

@@ -113,7 +113,7 @@ public class TurnTableMgr : MonoSingletonBase<TurnTableMgr>
         TurnTableAward turnTableAward = turnTableAwards1[index];
 
         // 双日卡 不能转出飞机
-        if (turnTableData.id == 1 && SingletonBase<GameData>.Instance.CurRunSceneType != CityName.None)
+        if (turnTableData.id == 1 && SingletonBase<GameData>.Instance.CurRunSceneType != SceneType.Ocean)
         {
             // Day-double wheel during a run: aircraft slots become double score. The swap happens
             // after the roll, so the aircraft's probability now yields double score.
@@ -154,7 +154,7 @@ public class TurnTableMgr : MonoSingletonBase<TurnTableMgr>
 
         // Counted for every granted spin, including a clip prize that ends up granting nothing.
         SingletonBase<PlayerData>.Instance.Level_CheckRewardSucceed += 1;
-        CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.RewardType, new[]
+        CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.Level_CheckRewardSucceed, new[]
         {
             "Num", SingletonBase<PlayerData>.Instance.Level_CheckRewardSucceed.ToString()
         });

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// 自身特效 - 红点提示

@@ -88,7 +88,7 @@ public class UIPanelTween : MonoBehaviour
             // Blocks clicks on the half-shown panel. The sequence's OnComplete turns raycasts back
             // on.
             canvasGroup.blocksRaycasts = false;
-            if(fadeTween == FadeTween.FadeAndTween || fadeTween == FadeTween.FadeIn)
+            if(fadeTween == FadeTween.Both || fadeTween == FadeTween.FadeIn)
             {
                 canvasGroup.alpha = 0f;
                 Sequence TweenShow = DOTween.Sequence();
@@ -245,7 +245,7 @@ public class UIPanelTween : MonoBehaviour
         gameObject.GetComponent<BasePanel>().isClosing = true;
         if (AlphaTweenEnabled && canvasGroup != null && !TweenEnabled)
         {
-            if (fadeTween == FadeTween.FadeAndTween || fadeTween == FadeTween.FadeOut)
+            if (fadeTween == FadeTween.Both || fadeTween == FadeTween.FadeOut)
             {
                 canvasGroup.blocksRaycasts = false;
 

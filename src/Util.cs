@@ -1,4 +1,3 @@
-using cfg;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using DanielLochner.Assets.SimpleScrollSnap;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;

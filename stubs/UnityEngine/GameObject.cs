@@ -1,0 +1,168 @@
+// Stand-in for the Unity engine: GameObject and Component (activation, component lookup, SendMessage).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        [NonSerialized] internal readonly List<Component> components = new List<Component>();
+        [NonSerialized] internal bool activeSelf0 = true, inScene, dontDestroy, placeholder;
+        [NonSerialized] internal bool activeNow; // activeInHierarchy as last propagated
+        public int layer;
+        public string tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false, true) { }
+        public GameObject(string name, params Type[] types) : this(name, types.Contains(typeof(RectTransform)), true)
+        {
+            foreach (var t in types) if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponent(t);
+        }
+        internal GameObject(string name, bool rect, bool addToScene)
+        {
+            this.name = name;
+            var t = rect ? new RectTransform() : new Transform();
+            t.go = this;
+            components.Add(t);
+            if (addToScene) Engine.AddToScene(this);
+        }
+
+        public Transform transform => (Transform)components[0];
+        public GameObject gameObject => this;
+        public bool activeSelf => activeSelf0;
+        public bool activeInHierarchy => activeSelf0 && inScene && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool isStatic { get; set; }
+
+        public void SetActive(bool value)
+        {
+            if (activeSelf0 == value) return;
+            activeSelf0 = value;
+            Engine.RefreshTree(this);
+        }
+        public bool CompareTag(string t) => tag == t;
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type t)
+        {
+            if (t == typeof(RectTransform)) return transform.ToRect();
+            foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                    if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+            var c = (Component)Activator.CreateInstance(t, true);
+            c.go = this;
+            components.Add(c);
+            if (placeholder) Placeholders.Fill(c);
+            Engine.Refresh(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type t)
+        {
+            foreach (var c in components) if (t.IsInstanceOfType(c) && c.Alive) return c;
+            if (placeholder && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return AddComponent(t);
+            return null;
+        }
+        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && c.Alive);
+        public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
+        public T[] GetComponents<T>() => components.Where(c => c is T && c.Alive).Cast<T>().ToArray();
+        public void GetComponents<T>(List<T> list) { list.Clear(); list.AddRange(GetComponents<T>()); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) => transform.ChildComponent<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.ChildComponents<T>(includeInactive);
+        public T GetComponentInParent<T>() => transform.ParentComponent<T>();
+
+        public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string method, SendMessageOptions o) => SendMessage(method, null, o);
+        public void SendMessage(string method, object value, SendMessageOptions options)
+        {
+            bool found = false;
+            foreach (var c in components.ToArray())
+            {
+                if (!(c is MonoBehaviour) || !c.Alive) continue;
+                var m = Engine.FindMethod(c.GetType(), method, value == null ? -1 : 1);
+                if (m == null) continue;
+                found = true;
+                m.Invoke(c, m.GetParameters().Length == 1 ? new[] { value } : null);
+            }
+            if (!found && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError($"SendMessage {method} has no receiver!");
+        }
+        public void BroadcastMessage(string method, object value = null)
+        {
+            foreach (var c in transform.ChildComponents<MonoBehaviour>(true)) c.gameObject.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains('/'))
+            {
+                var path = name.TrimStart('/');
+                int i = path.IndexOf('/');
+                if (i < 0) return Engine.Roots().FirstOrDefault(r => r.name == path && r.activeInHierarchy);
+                foreach (var r in Engine.Roots())
+                    if (r.activeInHierarchy && r.name == path.Substring(0, i))
+                    {
+                        var t = r.transform.Find(path.Substring(i + 1));
+                        if (t && t.gameObject.activeInHierarchy) return t.gameObject;
+                    }
+                return null;
+            }
+            return Engine.allObjects.FirstOrDefault(g => g.Alive && g.name == name && g.activeInHierarchy);
+        }
+        public static GameObject FindWithTag(string tag) => Engine.allObjects.FirstOrDefault(g => g.Alive && g.tag == tag && g.activeInHierarchy);
+        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.allObjects.Where(g => g.Alive && g.tag == tag && g.activeInHierarchy).ToArray();
+    }
+
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    public class Component : Object
+    {
+        [NonSerialized] internal GameObject go;
+        internal override bool Alive => !destroyed && go != null && !go.destroyed;
+
+        public GameObject gameObject => go;
+        public Transform transform => go.transform;
+        public override string name { get => go.name; set => go.name = value; }
+        public string tag { get => go.tag; set => go.tag = value; }
+        public bool CompareTag(string t) => go.tag == t;
+
+        public T GetComponent<T>() => go.GetComponent<T>();
+        public Component GetComponent(Type t) => go.GetComponent(t);
+        public Component GetComponent(string t) => go.GetComponent(t);
+        public bool TryGetComponent<T>(out T c) => go.TryGetComponent(out c);
+        public T[] GetComponents<T>() => go.GetComponents<T>();
+        public void GetComponents<T>(List<T> list) => go.GetComponents(list);
+        public T GetComponentInChildren<T>(bool includeInactive = false) => transform.ChildComponent<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.ChildComponents<T>(includeInactive);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> list) { list.Clear(); list.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+        public T GetComponentInParent<T>() => transform.ParentComponent<T>();
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => transform.ParentComponents<T>(includeInactive);
+        public void SendMessage(string method, object value = null) => go.SendMessage(method, value);
+        public void SendMessage(string method, object value, SendMessageOptions o) => go.SendMessage(method, value, o);
+        public void BroadcastMessage(string method, object value = null) => go.BroadcastMessage(method, value);
+    }
+
+    public class Behaviour : Component
+    {
+        bool isEnabled = true;
+        public bool enabled
+        {
+            get => isEnabled;
+            set { if (isEnabled == value) return; isEnabled = value; Engine.Refresh(this); }
+        }
+        public bool isActiveAndEnabled => Alive && isEnabled && go.activeInHierarchy;
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1, m_Type2;
+        public RequireComponent(Type t) { m_Type0 = t; }
+        public RequireComponent(Type t, Type t2) { m_Type0 = t; m_Type1 = t2; }
+        public RequireComponent(Type t, Type t2, Type t3) { m_Type0 = t; m_Type1 = t2; m_Type2 = t3; }
+    }
+}
