@@ -12,13 +12,8 @@ public class PlayerController : MonoBehaviour
         {
             if (instance == null)
             {
-                //检查是否在场景里有对象
-                instance = FindObjectOfType<PlayerController>();
-                if (instance == null)
-                {
-                    //动态新建
-                    instance = new GameObject("Player").AddComponent<PlayerController>();
-                }
+                //场景里没有主角时动态新建，Awake里设置instance
+                new GameObject("Player").AddComponent<PlayerController>();
             }
             return instance;
         }
@@ -56,6 +51,12 @@ public class PlayerController : MonoBehaviour
 
     private void Awake()
     {
+        // The player is a root object of the scene, the first one awakened; a PlayerController
+        // inside another object (such as a model prefab's reference) is not the player.
+        if (transform.parent != null || (instance != null && instance != this))
+        {
+            return;
+        }
         instance = this;
         selfTran = transform;
         gameObject.tag = "Player";

@@ -299,7 +299,12 @@ namespace DG.Tweening
 
         /// Tweens play from their creation on, so this only hands the tween back.
         public static T Play<T>(this T t) where T : Tween => t;
-        public static void Kill(this Tween t, bool complete = false) => DOTween.Kill(t, complete);
+        /// As in DOTween, killing a null tween only warns.
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t == null) { Debug.LogWarning("Kill: the tween is null"); return; }
+            DOTween.Kill(t, complete);
+        }
     }
 }
 

@@ -35,13 +35,13 @@ namespace UnityEngine
         {
             foreach (var g in allObjects.ToList()) { foreach (var c in g.components) c.destroyed = true; g.destroyed = true; }
             allObjects.Clear(); behaviours.Clear(); startQueue.Clear();
-            coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); pendingScene = null; pendingOp = null;
+            coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); pendingScene = null;
             Resources.cache.Clear();
-            time = unscaledTime = realtime = 0; deltaTime = unscaledDeltaTime = smoothDeltaTime = 0; frameCount = 0; timeScale = 1;
-            activeScene = "";
+            time = realtime = 0; deltaTime = smoothDeltaTime = 0; frameCount = 0; timeScale = 1;
             Input.ResetState();
             Log.Clear(); Exceptions.Clear(); JavaCalls.Clear();
             Shader.ResetGlobals();
+            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PlayerPrefs.Load();
             ResetDone?.Invoke();
         }
@@ -61,7 +61,7 @@ namespace UnityEngine
         public static void SendApplicationFocus(bool focus) => Broadcast("OnApplicationFocus", focus);
         public static void Quit() => Broadcast("OnApplicationQuit", null);
 
-        /// Delivers a trigger contact: OnTriggerEnter(other) on every script of target.
+        /// Delivers a trigger contact: OnTriggerEnter(other) on every script of target (physics doesn't find contacts here).
         public static void SendTrigger(Collider other, GameObject target) => SendTo(target, "OnTriggerEnter", other);
         public static void SendTriggerExit(Collider other, GameObject target) => SendTo(target, "OnTriggerExit", other);
 
@@ -76,9 +76,8 @@ namespace UnityEngine
         }
 
         // ---- frame loop ----
-        internal static float time, unscaledTime, realtime, deltaTime, unscaledDeltaTime, smoothDeltaTime, timeScale = 1;
+        internal static float time, realtime, deltaTime, smoothDeltaTime, timeScale = 1;
         internal static int frameCount;
-        internal static string activeScene = "";
         internal static readonly List<GameObject> allObjects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
@@ -86,7 +85,6 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         internal static string pendingScene;
-        internal static AsyncOperation pendingOp;
         static bool endOfFrame;
 
         internal class Invocation
@@ -98,9 +96,9 @@ namespace UnityEngine
         static void Frame(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt; deltaTime = dt * timeScale;
+            deltaTime = dt * timeScale;
             smoothDeltaTime = frameCount == 1 ? deltaTime : smoothDeltaTime + (deltaTime - smoothDeltaTime) * 0.2f;
-            time += deltaTime; unscaledTime += dt; realtime += dt;
+            time += deltaTime; realtime += dt;
             Input.BeginFrame();
             RunStarts();
             Call("FixedUpdate");
@@ -285,11 +283,8 @@ namespace UnityEngine
         {
             var name = pendingScene; pendingScene = null;
             foreach (var r in Roots().ToList()) if (!r.dontDestroy) DestroyNow(r);
-            activeScene = name;
             if (SceneBuilders.TryGetValue(name, out var build)) build();
             else Debug.LogError($"Scene '{name}' has no builder (Engine.SceneBuilders).");
-            var op = pendingOp; pendingOp = null;
-            op?.Complete();
         }
 
         // ---- reflection ----
@@ -333,7 +328,9 @@ namespace UnityEngine
 
         static void SendTo(GameObject go, string method, object arg)
         {
-            foreach (var c in go.components.ToArray()) if (c is MonoBehaviour b && b.isActiveAndEnabled) Invoke(b, method, arg);
+            // As in Unity, disabled scripts get trigger messages too (the object must be active).
+            if (!go.activeInHierarchy) return;
+            foreach (var c in go.components.ToArray()) if (c is MonoBehaviour b && b.Alive) Invoke(b, method, arg);
         }
 
         internal static void WriteLog(LogType type, string message)

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool activeSelf0 = true, inScene, dontDestroy, placeholder;
-        [NonSerialized] internal bool activeNow; // activeInHierarchy as last propagated
+        [NonSerialized] internal int fillDepth; // placeholders: how many filling steps made this object
         public int layer;
         public string tag = "Untagged";
 
@@ -32,8 +32,7 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => activeSelf0;
-        public bool activeInHierarchy => activeSelf0 && inScene && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
+        public bool activeInHierarchy => activeSelf0 && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
@@ -65,10 +64,7 @@ namespace UnityEngine
             if (placeholder && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return AddComponent(t);
             return null;
         }
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && c.Alive);
-        public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
         public T[] GetComponents<T>() => components.Where(c => c is T && c.Alive).Cast<T>().ToArray();
-        public void GetComponents<T>(List<T> list) { list.Clear(); list.AddRange(GetComponents<T>()); }
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.ChildComponent<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.ChildComponents<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.ParentComponent<T>();
@@ -90,10 +86,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {method} has no receiver!");
         }
-        public void BroadcastMessage(string method, object value = null)
-        {
-            foreach (var c in transform.ChildComponents<MonoBehaviour>(true)) c.gameObject.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         public static GameObject Find(string name)
         {
@@ -112,9 +104,6 @@ namespace UnityEngine
             }
             return Engine.allObjects.FirstOrDefault(g => g.Alive && g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => Engine.allObjects.FirstOrDefault(g => g.Alive && g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.allObjects.Where(g => g.Alive && g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -132,18 +121,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type t) => go.GetComponent(t);
-        public Component GetComponent(string t) => go.GetComponent(t);
-        public bool TryGetComponent<T>(out T c) => go.TryGetComponent(out c);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public void GetComponents<T>(List<T> list) => go.GetComponents(list);
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.ChildComponent<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.ChildComponents<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> list) { list.Clear(); list.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public T GetComponentInParent<T>() => transform.ParentComponent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => transform.ParentComponents<T>(includeInactive);
         public void SendMessage(string method, object value = null) => go.SendMessage(method, value);
         public void SendMessage(string method, object value, SendMessageOptions o) => go.SendMessage(method, value, o);
-        public void BroadcastMessage(string method, object value = null) => go.BroadcastMessage(method, value);
     }
 
     public class Behaviour : Component

@@ -8,11 +8,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -24,10 +20,7 @@ namespace UnityEngine
         static Vector3 mouse;
 
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported => true;
         public static Vector3 mousePosition => mouse;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         public static int touchCount => touchList.Count;
         public static Touch[] touches => touchList.ToArray();
         public static Touch GetTouch(int i) => touchList[i];
@@ -37,8 +30,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) => held.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => down.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => up.Contains(KeyCode.Mouse0 + b);
-        public static float GetAxis(string axis) => 0;
-        public static float GetAxisRaw(string axis) => 0;
 
         internal static void ResetState() { held.Clear(); down.Clear(); up.Clear(); timeline.Clear(); touchList.Clear(); mouse = Vector3.zero; }
 
@@ -61,7 +52,7 @@ namespace UnityEngine
             At(0, () => { SetTouch(from, TouchPhase.Began); held.Add(KeyCode.Mouse0); down.Add(KeyCode.Mouse0); });
             for (int i = 1; i < frames; i++)
             {
-                var p = Vector2.Lerp(from, to, (float)i / (frames - 1 == 0 ? 1 : frames - 1));
+                var p = from + (to - from) * ((float)i / Math.Max(frames - 1, 1));
                 At(i, () => SetTouch(p, TouchPhase.Moved));
             }
             At(frames, () => { SetTouch(to, TouchPhase.Ended); held.Remove(KeyCode.Mouse0); up.Add(KeyCode.Mouse0); });
@@ -69,9 +60,8 @@ namespace UnityEngine
 
         static void SetTouch(Vector2 p, TouchPhase phase)
         {
-            var last = touchList.Count > 0 ? touchList[0].position : p;
             touchList.Clear();
-            touchList.Add(new Touch { fingerId = 0, position = p, deltaPosition = p - last, phase = phase, tapCount = 1, deltaTime = Time.deltaTime });
+            touchList.Add(new Touch { position = p, phase = phase });
             mouse = p;
         }
 
@@ -79,7 +69,7 @@ namespace UnityEngine
         {
             down.Clear(); up.Clear();
             touchList.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
-            for (int i = 0; i < touchList.Count; i++) { var t = touchList[i]; t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; touchList[i] = t; }
+            for (int i = 0; i < touchList.Count; i++) { var t = touchList[i]; t.phase = TouchPhase.Stationary; touchList[i] = t; }
             if (timeline.Count == 0) return;
             var now = timeline[0];
             timeline.RemoveAt(0);

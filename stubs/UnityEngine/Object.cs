@@ -38,7 +38,6 @@ namespace UnityEngine
             => (T)Cloner.Clone(original, null, false, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
             => (T)Cloner.Clone(original, parent, false, position, rotation);
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
 
         public static void Destroy(Object o) => Destroy(o, 0);
         public static void Destroy(Object o, float t)
@@ -46,8 +45,6 @@ namespace UnityEngine
             if (!o) return;
             Engine.pendingDestroy.Add((o, Time.time + t));
         }
-        public static void DestroyImmediate(Object o) { if (o) Engine.DestroyNow(o); }
-        public static void DestroyImmediate(Object o, bool allowDestroyingAssets) => DestroyImmediate(o);
         public static void DontDestroyOnLoad(Object o)
         {
             var go = o as GameObject ?? (o as Component)?.gameObject;
@@ -57,7 +54,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type t) => Engine.LiveObjects(t).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.LiveObjects(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type t) => Engine.LiveObjects(t).ToArray();
     }
 
     [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
@@ -94,6 +90,7 @@ namespace UnityEngine
             foreach (var kv in map)
                 if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map, typeof(Object));
             root.name = srcGo.name + "(Clone)";
+            root.fillDepth = 0;
             var t = root.transform;
             if (parent != null) t.SetParent(parent, worldStays, false);
             if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
@@ -106,7 +103,7 @@ namespace UnityEngine
             var go = new GameObject(src.name, src.transform is RectTransform, false);
             map[src] = go;
             go.activeSelf0 = src.activeSelf;
-            go.layer = src.layer; go.tag = src.tag; go.placeholder = src.placeholder;
+            go.layer = src.layer; go.tag = src.tag; go.placeholder = src.placeholder; go.fillDepth = src.fillDepth;
             src.transform.CopyTo(go.transform);
             map[src.transform] = go.transform;
             foreach (var c in src.components)

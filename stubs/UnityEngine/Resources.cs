@@ -16,7 +16,6 @@ namespace UnityEngine
         static readonly string[] textExtensions = { ".json", ".txt", ".bytes", ".csv", ".xml" };
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type t)
         {
@@ -25,16 +24,7 @@ namespace UnityEngine
             return cache[key] = Create(path, t);
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var dir = Path.Combine(Engine.ResourcesPath, path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Select(f => Path.GetFileNameWithoutExtension(f)).Distinct()
-                .Select(n => Load<T>(path.TrimEnd('/') + "/" + n)).Where(o => o != null).ToArray();
-        }
-
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object o) { }
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
 
         static string FindFile(string path)
             => textExtensions.Select(e => Path.Combine(Engine.ResourcesPath, path + e)).FirstOrDefault(File.Exists);
@@ -141,29 +131,26 @@ namespace UnityEngine
             return go;
         }
 
-        internal static Transform NewChild(Transform parent, string name)
+        /// A blank child; fillDepth -1 means one asked for by Transform.Find (counted from 1 again).
+        internal static Transform NewChild(Transform parent, string name, int fillDepth = -1)
         {
-            var go = new GameObject(name, true, false) { placeholder = true };
+            var go = new GameObject(name, true, false) { placeholder = true, fillDepth = fillDepth < 0 ? 1 : fillDepth };
             go.transform.SetParentRaw(parent);
             if (parent.go.inScene) Engine.AddToScene(go);
             return go.transform;
         }
 
-        static int Depth(Transform t) { int d = 0; for (; t.parentT != null; t = t.parentT) d++; return d; }
-
         internal static Object Blank(Type t, string name)
         {
-            if (t == typeof(Texture2D) || t == typeof(Texture)) return new Texture2D(4, 4) { name = name };
-            if (t == typeof(Sprite)) { var s = new Sprite { name = name }; s.texture.name = name; return s; }
-            if (typeof(ScriptableObject).IsAssignableFrom(t)) { var so = ScriptableObject.CreateInstance(Concrete(t)); so.name = name; return so; }
-            if (t == typeof(Object)) return null;
-            var c = Concrete(t);
-            return c == null ? null : (Object)Activator.CreateInstance(c, true) is Object o ? Named(o, name) : null;
+            if (t == typeof(TextAsset)) return new TextAsset(new byte[0]) { name = name };
+            if (t == typeof(Object) || !(Concrete(t) is Type c)) return null;
+            var o = typeof(ScriptableObject).IsAssignableFrom(c) ? ScriptableObject.CreateInstance(c) : (Object)Activator.CreateInstance(c, true);
+            o.name = name;
+            return o;
         }
-        static Object Named(Object o, string name) { o.name = name; return o; }
 
         /// Fills the null serialized fields of a game component (or settings object) with blank values.
-        internal static void Fill(Component c) => Fill(c, Depth(c.transform), c.transform);
+        internal static void Fill(Component c) => Fill(c, c.go.fillDepth, c.transform);
 
         internal static void Fill(object target, int depth, Transform owner)
         {
@@ -197,7 +184,7 @@ namespace UnityEngine
             {
                 var ct = ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform) ? null : Concrete(ft);
                 if (ct == null && ft != typeof(GameObject) && ft != typeof(Transform) && ft != typeof(RectTransform)) return null;
-                var child = owner != null ? NewChild(owner, name) : new GameObject(name, true, false) { placeholder = true }.transform;
+                var child = owner != null ? NewChild(owner, name, depth + 1) : new GameObject(name, true, false) { placeholder = true, fillDepth = depth + 1 }.transform;
                 if (ft == typeof(GameObject)) return child.gameObject;
                 if (ct == null) return child;
                 var comp = child.gameObject.GetComponent(ct);
