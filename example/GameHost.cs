@@ -14,7 +14,8 @@ public static class GameHost
 {
     static readonly string[] gameSceneObjects =
     {
-        "LoadingPanel", "WaitForPanel", "UIManager", "SceneParticleController", "BuildingManager", "CityController",
+        "LoadingPanel", "WaitForPanel", "UIManager", "SceneParticleController", "CreateSectionManager", "BgCamera",
+        "BuildingManager", "CityController", "PSController", "CharacterShowManager", "HandPanel", "GuidePanel",
     };
 
     /// <summary>Loads StartScene; GameScene is built when the game loads it.</summary>

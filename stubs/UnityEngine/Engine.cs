@@ -16,6 +16,8 @@ namespace UnityEngine
         public static Dictionary<string, Action> SceneBuilders { get; } = new Dictionary<string, Action>();
         /// Debug output goes to Console.Out when true.
         public static bool LogToConsole { get; set; } = true;
+        /// How many entries a placeholder prefab's list field holds, by "Type.field" (the host sets them; unnamed lists stay empty).
+        public static Dictionary<string, int> PlaceholderListCounts { get; } = new Dictionary<string, int>();
         /// Every Debug.Log* line of this run (cleared by Reset).
         public static List<LogEntry> Log { get; } = new List<LogEntry>();
         /// Exceptions thrown by game callbacks (logged and swallowed as in Unity; cleared by Reset).

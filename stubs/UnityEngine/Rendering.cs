@@ -9,7 +9,8 @@ namespace UnityEngine
         Material[] mats;
         public bool enabled = true;
         public Material sharedMaterial { get => sharedMaterials.Length > 0 ? mats[0] : null; set => mats = new[] { value }; }
-        public Material[] sharedMaterials { get => mats ??= new[] { new Material { name = "Default-Material" } }; set => mats = value; }
+        /// Placeholder art: one blank material, named as the game's materials are, with a level digit after "_".
+        public Material[] sharedMaterials { get => mats ??= new[] { new Material { name = "blank_1" } }; set => mats = value; }
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
         public Rendering.ShadowCastingMode shadowCastingMode;
         public bool receiveShadows;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
@@ -75,6 +76,18 @@ namespace UnityEngine
                         .Where(f => !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))));
                 return l;
             }
+            /// Like Unity's serializer, data classes are made without running a constructor when they have no parameterless one.
+            protected override JsonObjectContract CreateObjectContract(Type t)
+            {
+                var c = base.CreateObjectContract(t);
+                if (!t.IsAbstract && !t.IsValueType && t.GetConstructor(Type.EmptyTypes) == null)
+                {
+                    c.DefaultCreator = () => RuntimeHelpers.GetUninitializedObject(t);
+                    c.OverrideCreator = null;
+                    c.CreatorParameters.Clear();
+                }
+                return c;
+            }
             protected override JsonProperty CreateProperty(MemberInfo m, MemberSerialization ms)
             {
                 var p = base.CreateProperty(m, ms);
@@ -100,7 +113,7 @@ namespace UnityEngine
     /// Blank stand-ins for assets that don't ship: prefabs become placeholder objects (see the notes of the engine stand-in).
     static class Placeholders
     {
-        const int MaxDepth = 3;
+        const int MaxDepth = 6;
         static readonly Dictionary<string, Type> gameTypes = new Dictionary<string, Type>();
         static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
 
@@ -157,7 +170,18 @@ namespace UnityEngine
             for (var t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.GetValue(target) != null) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                    object cur = f.GetValue(target);
+                    if (cur is System.Collections.IList list && list.Count == 0 && Engine.PlaceholderListCounts.TryGetValue(t.Name + "." + f.Name, out int n))
+                    {
+                        // The host says how many entries the prefab's list holds.
+                        Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                        var items = Enumerable.Range(0, n).Select(i => Value(et, f.Name + i, depth, owner)).ToList();
+                        if (f.FieldType.IsArray) { var a = Array.CreateInstance(et, n); for (int i = 0; i < n; i++) a.SetValue(items[i], i); f.SetValue(target, a); }
+                        else foreach (var item in items) list.Add(item);
+                        continue;
+                    }
+                    if (cur != null) continue;
                     var v = Value(f.FieldType, f.Name, depth, owner);
                     if (v != null) f.SetValue(target, v);
                 }
@@ -182,10 +206,14 @@ namespace UnityEngine
             if (depth >= MaxDepth) return null;
             if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
             {
-                var ct = ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform) ? null : Concrete(ft);
+                // A field typed as a base class holds the subclass named like the field (mainLinePage: MainLinePage).
+                var named = ComponentNamed(char.ToUpperInvariant(name[0]) + name.Substring(1));
+                var ct = ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform) ? null
+                    : named != null && ft.IsAssignableFrom(named) ? named : Concrete(ft);
                 if (ct == null && ft != typeof(GameObject) && ft != typeof(Transform) && ft != typeof(RectTransform)) return null;
                 var child = owner != null ? NewChild(owner, name, depth + 1) : new GameObject(name, true, false) { placeholder = true, fillDepth = depth + 1 }.transform;
                 if (ft == typeof(GameObject)) return child.gameObject;
+                if (ft == typeof(RectTransform)) return child.ToRect();
                 if (ct == null) return child;
                 var comp = child.gameObject.GetComponent(ct);
                 return comp;

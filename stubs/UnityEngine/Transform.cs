@@ -125,7 +125,13 @@ namespace UnityEngine
             foreach (var c in children.ToList())
                 foreach (var d in c.Subtree(includeInactive)) yield return d;
         }
-        internal T ChildComponent<T>(bool includeInactive) => ChildComponents<T>(includeInactive).FirstOrDefault();
+        /// A placeholder holds whatever component the code asks of it: one missing in its children is added to it.
+        internal T ChildComponent<T>(bool includeInactive)
+        {
+            T found = ChildComponents<T>(includeInactive).FirstOrDefault();
+            if (found == null && go.placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract) return (T)(object)go.AddComponent(typeof(T));
+            return found;
+        }
         internal T[] ChildComponents<T>(bool includeInactive)
             => Subtree(includeInactive).SelectMany(t => t.go.components).Where(c => c is T && c.Alive).Cast<T>().ToArray();
         internal T ParentComponent<T>()
