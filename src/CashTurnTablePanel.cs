@@ -108,9 +108,10 @@ public class CashTurnTablePanel : BasePanel
     {
         base.Init();
         Instance = this;
-        var now = System.DateTime.Now;
         var tamrp = SingletonBase<PlayerCashTurnTableData>.Instance.CleanDay;
         var tamrpWeek = SingletonBase<PlayerCashTurnTableData>.Instance.CleanWeek;
+        // Read after the data, whose first load stamps CleanDay with the current time.
+        var now = System.DateTime.Now;
         // Resets run only when the clock has passed the stored daily mark.
         if (now > tamrp)
         {

@@ -164,6 +164,7 @@ public class DailyTaskCheckManager : SingletonBase<DailyTaskCheckManager>
             type_1 = DailyTaskSetting.Instance.GetTaskType(taskInfo.taskId);
             taskInfo.targetCount = DailyTaskSetting.Instance.GetTargetCount(taskInfo.taskId);
         }
+        CheckTargetCitry(type_1, ref taskInfo);
 
         SingletonBase<PlayerDailyTaskData>.Instance.SetTaskInfo(index, taskInfo);
     }

@@ -233,16 +233,17 @@ public class DailyTaskPanel : BasePanel
         // If the player has too few gems, the tips panel opens and nothing is charged or rerolled.
         if (costNum > jewelNum)
         {
+            TipsPanel.Instance.InitData(PropType.Jewel);
             UIManager.Instance.ShowPanel(PanelType.TipsPanel);
             return;
         }
 
         SingletonBase<PlayerData>.Instance.ReducePropNum(PropType.Jewel, costNum);
         AudioManager.Instance.PlaySound(SoundName.ButtonClick);
-        SingletonBase<DailyTaskCheckManager>.Instance.RefreshTask();
-        // The counter goes up after the reroll, so the next price shown is double the one just
-        // paid.
+        // The counter goes up before the reroll redraws the panel, so the next price shown is
+        // double the one just paid.
         SingletonBase<PlayerDailyTaskData>.Instance.RefreshCount++;
+        SingletonBase<DailyTaskCheckManager>.Instance.RefreshTask();
     }
 
     static List<int> boxIds = new List<int>();

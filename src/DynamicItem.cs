@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Row of a DynamicList. Setting mData renders the row through OnRenderer.
 /// </summary>
-public class DynamicItem : MonoBehaviour
+public abstract class DynamicItem : MonoBehaviour
 {
     private object data;
     public object mData

@@ -184,14 +184,14 @@ public class PausePanel : BasePanel
     public void ContinueOnClick()
     {
         AudioManager.Instance.PlaySound(SoundName.ButtonClick);
-        UIManager.Instance.HidePanel(PanelType.HomePanel);
+        UIManager.Instance.HidePanel(PanelType.PausePanel);
     }
 
     public void HomeOnClick()
     {
         AudioManager.Instance.PlaySound(SoundName.ButtonClick);
         OnCloseClick();
-        UIManager.Instance.HidePanel(PanelType.HomePanel);
+        UIManager.Instance.HidePanel(PanelType.GameUIPanel);
         UIManager.Instance.ShowPanel(PanelType.ScorePanel);
         MonoSingletonBase<GameController>.Instance.GameEnd();
     }

@@ -62,7 +62,8 @@ public class PlayerController : MonoBehaviour
         gameObject.tag = "Player";
 
         // Added in this order: PlayerMoveController reads the others in its Awake.
-        AddIfMissing<CharacterController>();
+        //胶囊体底部在脚下
+        AddIfMissing<CharacterController>().center = new Vector3(0, 1, 0);
         AddIfMissing<SectionCheck>();
         playerLaneController = AddIfMissing<PlayerLaneController>();
         playerInputController = AddIfMissing<PlayerInputControllor>();
@@ -125,6 +126,8 @@ public class PlayerController : MonoBehaviour
         playerMoveController.StartRun();
         playerPropController.StartRun();
         playerParticle.StartRun();
+        // 装备的飞机跟随玩家
+        MonoSingletonBase<EquipmentMgr>.Instance.StarRun();
     }
 
     public void OnUpdate(float deltaTime)

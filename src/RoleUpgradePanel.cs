@@ -256,13 +256,12 @@ public class RoleUpgradePanel : BasePanel
             sequence.AppendInterval(0.8f);
             sequence.AppendCallback(() =>
             {
-                //当前的
-                var nitem = awakenItems[SingletonBase<PlayerData>.Instance.RoleEffectLevel];
                 int cityLv = SingletonBase<PlayerData>.Instance.MaxCityIndex + 1;
-                if (cityLv >= SingletonBase<RoleEffectData>.Instance.GetCityLevel(SingletonBase<PlayerData>.Instance.RoleEffectLevel+1) )
+                // After the last awakening there is no next item to point at.
+                if (!IsLevelMax() && cityLv >= SingletonBase<RoleEffectData>.Instance.GetCityLevel(SingletonBase<PlayerData>.Instance.RoleEffectLevel+1) )
                 {
                     //要解锁的下一个
-                    nitem.ShowNextEff();
+                    awakenItems[SingletonBase<PlayerData>.Instance.RoleEffectLevel].ShowNextEff();
                 }
             });
             // The re-scroll is delayed 1s so it happens after the 0.8s gap and the next-item

@@ -281,6 +281,7 @@ public class TreasureMgr : MonoSingletonBase<TreasureMgr> {
             }
             else {
                 Debug.LogWarning("稀有货币不足");
+                TipsPanel.Instance.InitData(PropType.Jewel);
                 UIManager.Instance.ShowPanel(PanelType.TipsPanel);
                 openCallBack(false, false);
             }

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 面板管理：面板预制体第一次显示时加载，按层级放好并保存，之后只做显示/隐藏。
-/// 打开的面板按打开顺序记录，最后打开的是当前面板。
+/// 面板管理：第一次显示面板时加载所有面板预制体，按层级放好并保存，之后只做显示/隐藏。
+/// 打开的面板按打开顺序记录(对话框层在UI层之上)，最上面的是当前面板。
 /// </summary>
 public class UIManager : MonoSingletonBase<UIManager>
 {
@@ -27,6 +27,7 @@ public class UIManager : MonoSingletonBase<UIManager>
     private GraphicRaycaster graphicRaycaster;
     private Dictionary<PanelType, BasePanel> panelDic = new Dictionary<PanelType, BasePanel>();
     private List<PanelType> openPanelList = new List<PanelType>();
+    private bool isLoadAll;
 
     /// <summary>
     /// 当前(最上面)打开的面板，没有打开的面板时为None
@@ -65,6 +66,23 @@ public class UIManager : MonoSingletonBase<UIManager>
         }
     }
 
+    /// <summary>
+    /// 面板的Instance在第一次显示前就被调用(如RewardPanel.Instance.InitData)，所以第一次显示面板时
+    /// (各管理器都已初始化)加载所有面板并隐藏
+    /// </summary>
+    private void LoadAllPanels()
+    {
+        isLoadAll = true;
+        foreach (PanelType panelType in System.Enum.GetValues(typeof(PanelType)))
+        {
+            System.Type type = System.Type.GetType(panelType.ToString());
+            if (type != null && type.IsSubclassOf(typeof(BasePanel)) && !panelDic.ContainsKey(panelType))
+            {
+                GetPanel(panelType).gameObject.SetActive(false);
+            }
+        }
+    }
+
     private Transform CreateLayer(string layerName)
     {
         Transform layer = new GameObject(layerName).transform;
@@ -83,13 +101,23 @@ public class UIManager : MonoSingletonBase<UIManager>
 
     public void ShowPanel(PanelType panelType)
     {
+        if (!isLoadAll)
+        {
+            LoadAllPanels();
+        }
         BasePanel panel = GetPanel(panelType);
         if (panel == null)
         {
             return;
         }
         openPanelList.Remove(panelType);
-        openPanelList.Add(panelType);
+        // 对话框层在UI层之上：UI层的面板排在已打开的对话框之下
+        int index = openPanelList.Count;
+        while (GetLayerType(panelType) != PanelLayerType.Dialog && index > 0 && GetLayerType(openPanelList[index - 1]) == PanelLayerType.Dialog)
+        {
+            index--;
+        }
+        openPanelList.Insert(index, panelType);
         panel.Show();
     }
 
@@ -100,9 +128,15 @@ public class UIManager : MonoSingletonBase<UIManager>
         {
             return;
         }
+        bool isTop = CurPanelType == panelType;
         openPanelList.Remove(panelType);
         panel.Hide();
         panel.OnClosing();
+        // 关闭最上面的面板后，回到下面的面板时调用它的Resume
+        if (isTop && openPanelList.Count > 0)
+        {
+            panelDic[CurPanelType].Resume();
+        }
     }
 
     /// <summary>

@@ -90,7 +90,9 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content;
+        RectTransform contentRect;
+        /// On a placeholder prefab the scroll view holds its content as Unity's template does (Viewport/Content).
+        public RectTransform content { get => contentRect ??= gameObject.placeholder ? transform.Find("Viewport/Content").ToRect() : null; set => contentRect = value; }
         public float verticalNormalizedPosition { get; set; } = 1;
     }
 

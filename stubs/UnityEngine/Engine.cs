@@ -18,6 +18,8 @@ namespace UnityEngine
         public static bool LogToConsole { get; set; } = true;
         /// How many entries a placeholder prefab's list field holds, by "Type.field" (the host sets them; unnamed lists stay empty).
         public static Dictionary<string, int> PlaceholderListCounts { get; } = new Dictionary<string, int>();
+        /// "Type.field" of a GameObject field -> name of a component field of the same type whose object it is (one prefab child).
+        public static Dictionary<string, string> PlaceholderLinks { get; } = new Dictionary<string, string>();
         /// Every Debug.Log* line of this run (cleared by Reset).
         public static List<LogEntry> Log { get; } = new List<LogEntry>();
         /// Exceptions thrown by game callbacks (logged and swallowed as in Unity; cleared by Reset).
@@ -30,6 +32,13 @@ namespace UnityEngine
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// Calls made through AndroidJavaObject/AndroidJavaClass (class name, method, arguments); cleared by Reset.
         public static List<(string cls, string method, object[] args)> JavaCalls { get; } = new List<(string, string, object[])>();
+        /// The animator controllers' state machine (the host gives it; controllers are editor assets): from a state's
+        /// full path ("" = any state) to another, when a trigger is set or a bool is true ("!name": false), or after a
+        /// number of seconds in the state ("0.5"). Entering a state calls its behaviours' OnStateEnter.
+        public static List<(string from, string when, string to)> AnimatorTransitions { get; set; } = new List<(string, string, string)>();
+        /// Called with each new placeholder prefab before any copy is made: the host gives it the parts its prefab
+        /// file would have (colliders, tags, points).
+        public static Action<GameObject> PrefabMade { get; set; }
 
         public static void Seed(int seed) { Random.rng = new System.Random(seed); }
 
@@ -43,6 +52,7 @@ namespace UnityEngine
             Input.ResetState();
             Log.Clear(); Exceptions.Clear(); JavaCalls.Clear();
             Shader.ResetGlobals();
+            Physics.Reset(); Animator.all.Clear();
             InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PlayerPrefs.Load();
             ResetDone?.Invoke();
@@ -63,7 +73,7 @@ namespace UnityEngine
         public static void SendApplicationFocus(bool focus) => Broadcast("OnApplicationFocus", focus);
         public static void Quit() => Broadcast("OnApplicationQuit", null);
 
-        /// Delivers a trigger contact: OnTriggerEnter(other) on every script of target (physics doesn't find contacts here).
+        /// Delivers a trigger contact at once: OnTriggerEnter(other) on every script of target (Physics finds overlaps once a frame).
         public static void SendTrigger(Collider other, GameObject target) => SendTo(target, "OnTriggerEnter", other);
         public static void SendTriggerExit(Collider other, GameObject target) => SendTo(target, "OnTriggerExit", other);
 
@@ -104,9 +114,11 @@ namespace UnityEngine
             Input.BeginFrame();
             RunStarts();
             Call("FixedUpdate");
+            Physics.UpdateContacts();
             Call("Update");
             RunInvokes();
             RunCoroutines();
+            Animator.UpdateAll(deltaTime);
             FrameUpdated?.Invoke();
             Call("LateUpdate");
             endOfFrame = true; RunCoroutines(); endOfFrame = false;
@@ -317,7 +329,7 @@ namespace UnityEngine
 
         internal static void CallMagic(object target, string method) => Invoke(target, method, null);
 
-        static void Report(Exception e)
+        internal static void Report(Exception e)
         {
             Exceptions.Add(e);
             Debug.LogException(e);

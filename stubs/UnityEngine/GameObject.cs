@@ -61,8 +61,14 @@ namespace UnityEngine
         public Component GetComponent(Type t)
         {
             foreach (var c in components) if (t.IsInstanceOfType(c) && c.Alive) return c;
-            if (placeholder && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return AddComponent(t);
+            // A placeholder is given a missing component, but not a second script of a kind it carries (sharing a game base class, such as two items).
+            if (placeholder && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !components.Any(c => SameKind(c.GetType(), t))) return AddComponent(t);
             return null;
+        }
+        static bool SameKind(Type a, Type b)
+        {
+            for (var x = a.BaseType; x != null && x.Assembly != typeof(Object).Assembly; x = x.BaseType) if (x.IsAssignableFrom(b)) return true;
+            return false;
         }
         public T[] GetComponents<T>() => components.Where(c => c is T && c.Alive).Cast<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.ChildComponent<T>(includeInactive);

@@ -9,8 +9,9 @@ namespace UnityEngine
         Material[] mats;
         public bool enabled = true;
         public Material sharedMaterial { get => sharedMaterials.Length > 0 ? mats[0] : null; set => mats = new[] { value }; }
-        /// Placeholder art: one blank material, named as the game's materials are, with a level digit after "_".
-        public Material[] sharedMaterials { get => mats ??= new[] { new Material { name = "blank_1" } }; set => mats = value; }
+        /// Placeholder art: one blank material, named as the game's materials are, with a level digit after "_";
+        /// a skinned mesh (plane, wing) has three parts, one a clip level.
+        public Material[] sharedMaterials { get => mats ??= Enumerable.Range(1, this is SkinnedMeshRenderer ? 3 : 1).Select(i => new Material { name = "blank_" + i }).ToArray(); set => mats = value; }
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
         public Rendering.ShadowCastingMode shadowCastingMode;
         public bool receiveShadows;
@@ -80,29 +81,75 @@ namespace UnityEngine
 
     public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
 
-    /// Keeps the parameters it is given; no states are played.
+    /// Keeps the parameters it is given and plays the host's small state machine (Engine.AnimatorTransitions):
+    /// once a frame an active animator takes the first transition whose condition holds (any-state ones first; one
+    /// to the current state only on a trigger), calling OnStateExit/OnStateEnter on its StateMachineBehaviours.
+    /// Nothing is drawn or blended.
     public sealed class Animator : Behaviour
     {
+        internal static readonly System.Collections.Generic.List<Animator> all = new System.Collections.Generic.List<Animator>();
         [NonSerialized] readonly System.Collections.Generic.Dictionary<string, object> parameters = new System.Collections.Generic.Dictionary<string, object>();
+        [NonSerialized] readonly System.Collections.Generic.HashSet<string> triggers = new System.Collections.Generic.HashSet<string>();
+        [NonSerialized] readonly System.Collections.Generic.List<StateMachineBehaviour> behaviours = new System.Collections.Generic.List<StateMachineBehaviour>();
         [NonSerialized] string state = "";
+        [NonSerialized] float stateTime;
         public float speed = 1;
         public AnimatorCullingMode cullingMode;
 
-        public void SetTrigger(string n) => parameters[n] = true;
-        public void ResetTrigger(string n) => parameters.Remove(n);
+        public Animator() { all.Add(this); }
+
+        public void SetTrigger(string n) => triggers.Add(n);
+        public void ResetTrigger(string n) => triggers.Remove(n);
         public void SetBool(string n, bool v) => parameters[n] = v;
+        public bool GetBool(string n) => parameters.TryGetValue(n, out var v) && v is bool b && b;
         public void SetFloat(string n, float v) => parameters[n] = v;
         public float GetFloat(string n) => parameters.TryGetValue(n, out var v) && v is float f ? f : 0;
         public void SetInteger(string n, int v) => parameters[n] = v;
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0) => state = stateName;
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0) => Enter(stateName);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo(state);
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour => new T[0];
+        /// The behaviours of the controller; a placeholder's animator is given one T when it has none.
+        public T[] GetBehaviours<T>() where T : StateMachineBehaviour
+        {
+            if (!behaviours.OfType<T>().Any() && go.placeholder) behaviours.Add(ScriptableObject.CreateInstance<T>());
+            return behaviours.OfType<T>().ToArray();
+        }
+
+        internal static void UpdateAll(float dt)
+        {
+            all.RemoveAll(a => !a.Alive);
+            foreach (var a in all.ToArray()) if (a.go.inScene && a.isActiveAndEnabled) a.Tick(dt);
+        }
+
+        void Tick(float dt)
+        {
+            stateTime += dt * speed;
+            var ts = Engine.AnimatorTransitions;
+            foreach (var t in ts.Where(t => t.from == "" && (t.to != state || triggers.Contains(t.when))).Concat(ts.Where(t => t.from == state)))
+            {
+                bool met = float.TryParse(t.when, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds)
+                    ? stateTime >= seconds
+                    : t.when.StartsWith("!") ? !GetBool(t.when.Substring(1)) : triggers.Remove(t.when) || GetBool(t.when);
+                if (met) { Enter(t.to); return; }
+            }
+        }
+
+        void Enter(string to)
+        {
+            var from = state;
+            state = to; stateTime = 0;
+            foreach (var b in behaviours.ToArray())
+            {
+                try { if (from != "") b.OnStateExit(this, new AnimatorStateInfo(from), 0); b.OnStateEnter(this, new AnimatorStateInfo(to), 0); }
+                catch (Exception e) { Engine.Report(e); }
+            }
+        }
     }
 
     public struct AnimatorStateInfo
     {
         readonly string state;
         internal AnimatorStateInfo(string state) { this.state = state; }
+        /// The state's full path, as the host's transitions name it ("BaseLayer.jump").
         public bool IsName(string name) => state == name;
         public float normalizedTime => 0;
         public float length => 1;

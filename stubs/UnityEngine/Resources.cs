@@ -141,6 +141,7 @@ namespace UnityEngine
             var go = new GameObject(name, true, false) { placeholder = true };
             var t = ComponentNamed(name);
             if (t != null) go.AddComponent(t);
+            Engine.PrefabMade?.Invoke(go);
             return go;
         }
 
@@ -172,13 +173,22 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
                     object cur = f.GetValue(target);
-                    if (cur is System.Collections.IList list && list.Count == 0 && Engine.PlaceholderListCounts.TryGetValue(t.Name + "." + f.Name, out int n))
+                    if ((cur == null && typeof(System.Collections.IList).IsAssignableFrom(f.FieldType) || cur is System.Collections.IList { Count: 0 })
+                        && Engine.PlaceholderListCounts.TryGetValue(t.Name + "." + f.Name, out int n))
                     {
-                        // The host says how many entries the prefab's list holds.
+                        // The host says how many entries the prefab's list holds (a list with no initial value too).
                         Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
                         var items = Enumerable.Range(0, n).Select(i => Value(et, f.Name + i, depth, owner)).ToList();
                         if (f.FieldType.IsArray) { var a = Array.CreateInstance(et, n); for (int i = 0; i < n; i++) a.SetValue(items[i], i); f.SetValue(target, a); }
-                        else foreach (var item in items) list.Add(item);
+                        else { var list = (System.Collections.IList)(cur ?? Activator.CreateInstance(f.FieldType)); foreach (var item in items) list.Add(item); f.SetValue(target, list); }
+                        continue;
+                    }
+                    if (cur == null && f.FieldType == typeof(GameObject) && Engine.PlaceholderLinks.TryGetValue(t.Name + "." + f.Name, out string other))
+                    {
+                        // The host says this object is the one of another field's component.
+                        var of = t.GetField(other, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                        if (of.GetValue(target) == null) of.SetValue(target, Value(of.FieldType, of.Name, depth, owner));
+                        f.SetValue(target, ((Component)of.GetValue(target)).gameObject);
                         continue;
                     }
                     if (cur != null) continue;

@@ -71,7 +71,12 @@ namespace UnityEngine
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
+        /// On a placeholder, a child index past the last child adds blank children up to it (as Find does by name).
+        public Transform GetChild(int i)
+        {
+            while (go.placeholder && i >= children.Count) Placeholders.NewChild(this, "Child" + children.Count);
+            return children[i];
+        }
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays) => SetParent(p, worldPositionStays, true);

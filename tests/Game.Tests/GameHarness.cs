@@ -34,6 +34,9 @@ public abstract class GameHarness : IDisposable
                     t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             }
         }
+        // Static state that a new process starts without: event handlers, the once-a-launch offline check.
+        typeof(EventManager).GetField("eventDic", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Collections.Generic.Dictionary<string, Action>());
+        typeof(OfflineRewardMgr).GetField("isShow", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
     }
 
     /// <summary>Launches and runs frames until the home panel shows.</summary>

@@ -1,0 +1,282 @@
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>Jobs 14, 15, 17, 18, 23 and 24: sign-in, shop, leaderboard, settings, resources by ad, localised text.</summary>
+public class ServiceTests : GameHarness
+{
+    static T Live<T>() where T : Object => Object.FindObjectOfType<T>();
+
+    static void Open(PanelType panel) => Assert.Contains(panel, UIManager.Instance.OpenPanels);
+
+    /// <summary>Steps frames with short sleeps until a reply from another thread has been handled.</summary>
+    static void WaitFor(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Engine.Step();
+            Thread.Sleep(10);
+        }
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void SignInGrantsTheDaysAwardOnceADay()
+    {
+        LaunchToHome();
+        PlayerData data = SingletonBase<PlayerData>.Instance;
+        var week = SignWeekSetting.Instance.GetSignWeekSettings(1);
+        int day1 = data.GetPropNum(week[0].propType);
+
+        MainPage.Instance.SignOnClick();
+        Engine.RunFor(1f);
+        GameHost.Tap("SignWeekPanel.OnClick");
+        Engine.RunFor(1f);
+        Assert.Equal(day1 + week[0].awardCount, data.GetPropNum(week[0].propType));
+        Open(PanelType.RewardPanel);
+
+        GameHost.Tap("SignWeekPanel.OnClick");
+        Engine.RunFor(1f);
+        Assert.Equal(day1 + week[0].awardCount, data.GetPropNum(week[0].propType));
+
+        // The next day (the last sign moved back a day), after a new launch: day 2 is granted.
+        var param = SingletonBase<PlayerSignWeekData>.Instance.signWeekDataParam;
+        param.lastSignTime = param.lastSignTime.AddDays(-1.1);
+        SingletonBase<PlayerSignWeekData>.Instance.SaveData();
+        Engine.Quit();
+        Restart();
+        LaunchToHome();
+        data = SingletonBase<PlayerData>.Instance;
+        int day2 = data.GetPropNum(week[1].propType);
+        MainPage.Instance.SignOnClick();
+        Engine.RunFor(1f);
+        Assert.True(Live<SignWeekPanel>().signWeekItems[1].ItemYellowBg.activeSelf);
+        GameHost.Tap("SignWeekPanel.OnClick");
+        Engine.RunFor(1f);
+        Assert.Equal(day2 + week[1].awardCount, data.GetPropNum(week[1].propType));
+        Assert.Equal(2, SingletonBase<PlayerSignWeekData>.Instance.signWeekDataParam.lastSignDayId);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ShopGrantsAGiftOnlyWhenThePurchaseIsPaid()
+    {
+        LaunchToHome();
+        PlayerData data = SingletonBase<PlayerData>.Instance;
+        TopPage.Instance.ShopOnClick();
+        Engine.RunFor(1f);
+        ShopItem item = Live<ShopPanel>().shopItems[1];
+        ShopGift gift = ShopSettingData.Instance.shopSettingStructs[1];
+        int[] before = gift.shopAwards.Select(a => data.GetPropNum(a.propType)).ToArray();
+
+        item.OnBuyClick();
+        Engine.RunFor(1f);
+        Assert.Equal(before, gift.shopAwards.Select(a => data.GetPropNum(a.propType)));
+        Assert.Equal(0, SingletonBase<PlayerShopData>.Instance.GetGiftDate(gift.id).buyTims);
+        Assert.False(StoreStandIn.Purchases.Single().paid);
+
+        StoreStandIn.NextPurchasePaid = true;
+        item.OnBuyClick();
+        Engine.RunFor(1f);
+        Assert.Equal(before.Select((n, i) => n + gift.shopAwards[i].count), gift.shopAwards.Select(a => data.GetPropNum(a.propType)));
+        Assert.Equal(1, SingletonBase<PlayerShopData>.Instance.GetGiftDate(gift.id).buyTims);
+
+        Engine.Quit();
+        Restart();
+        LaunchToHome();
+        Assert.Equal(1, SingletonBase<PlayerShopData>.Instance.GetGiftDate(gift.id).buyTims);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MonthCardAndBuyLimit()
+    {
+        LaunchToHome();
+        PlayerData data = SingletonBase<PlayerData>.Instance;
+        PlayerShopData shop = SingletonBase<PlayerShopData>.Instance;
+        TopPage.Instance.ShopOnClick();
+        Engine.RunFor(1f);
+        GameHost.Tap("ShopPanel.OnMonthCardGifBuy");
+        Engine.RunFor(1f);
+        Assert.False(shop.IsMonthCardActive());
+
+        StoreStandIn.NextPurchasePaid = true;
+        GameHost.Tap("ShopPanel.OnMonthCardGifBuy");
+        Engine.RunFor(1f);
+        Assert.True(shop.IsMonthCardActive());
+        Assert.True(Live<ShopPanel>().buyBtn.gameObject.activeSelf);
+        ShopAward award = ShopSettingData.Instance.monthCard.shopAwards[0];
+        int count = data.GetPropNum(award.propType);
+        GameHost.Tap("ShopPanel.OnMonthCardGifBuy");
+        GameHost.Tap("ShopPanel.OnMonthCardGifBuy");
+        Engine.RunFor(1f);
+        Assert.Equal(count + award.count, data.GetPropNum(award.propType));
+        Assert.False(Live<ShopPanel>().buyBtn.gameObject.activeSelf);
+
+        // A gift with a limit of one: the second purchase does not reach the store.
+        ShopItem limited = Live<ShopPanel>().shopItems[0];
+        StoreStandIn.NextPurchasePaid = true;
+        limited.OnBuyClick();
+        Engine.RunFor(1f);
+        StoreStandIn.NextPurchasePaid = true;
+        limited.OnBuyClick();
+        Engine.RunFor(1f);
+        Assert.Equal(1, shop.GetGiftDate(ShopSettingData.Instance.shopSettingStructs[0].id).buyTims);
+        Assert.True(shop.IsAutoFly());
+        Assert.Equal(3, StoreStandIn.Purchases.Count);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LeaderboardSendsTheScoreAndShowsTheRanks()
+    {
+        using var server = new GameServerStandIn();
+        Environment.SetEnvironmentVariable(HttpTool.ServerUrlKey, server.Start());
+        try
+        {
+            LaunchToHome();
+            string package = SingletonBase<DeviceTool>.Instance.GetPackageName();
+            server.SetPlayer(package, "someone-else", "Ace", 90000);
+            SingletonBase<PlayerData>.Instance.ScoreRecord = 1234;
+
+            // No nickname yet: the server does not know the player, so the nickname panel asks for one.
+            MainPage.Instance.RankOnClick();
+            WaitFor(() => UIManager.Instance.OpenPanels.Contains(PanelType.NickNamePanel));
+            Engine.RunFor(0.5f);
+            NickNamePanel nick = Live<NickNamePanel>();
+            foreach (string refused in new[] { "  ", "admin", "fuck1" })
+            {
+                nick.nickName.text = refused;
+                nick.SureOnClick();
+                Assert.NotEmpty(nick.errorTip.text);
+                Assert.Empty(SingletonBase<PlayerData>.Instance.NickName);
+            }
+            Assert.Single(server.Players);
+
+            nick.nickName.text = "Tom";
+            nick.SureOnClick();
+            RankPanel rank = RankPanel.Instance;
+            WaitFor(() => rank.RankContent.activeSelf);
+            Assert.Equal("Tom", SingletonBase<PlayerData>.Instance.NickName);
+            Assert.Equal(1234, server.Players.Single(p => p.nickName == "Tom").score);
+            Assert.Equal("2", rank.rankText.text);
+            Assert.Equal("Tom", rank.nameText.text);
+            Assert.Equal("1234", rank.scoreText.text);
+            var rows = rank.dynamicList.content.GetComponentsInChildren<RankItem>();
+            Assert.Equal(new[] { "1", "2" }, rows.Select(r => r.rankText.text));
+            Assert.Contains("Ace", rows[0].nameText.text);
+
+            GameHost.Tap("RankPanel.RuleOnClick");
+            Engine.RunFor(1f);
+            Open(PanelType.RankRulePanel);
+            Assert.Equal(SingletonBase<DanData>.Instance.GetName(1), Live<RankRulePanel>().itemList[0].nameText.text);
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable(HttpTool.ServerUrlKey, null);
+        }
+    }
+
+    [Fact]
+    public void SettingsReachAudioAndQualityAndAreSaved()
+    {
+        LaunchToHome();
+        TopPage.Instance.SettingOnClick();
+        Engine.RunFor(1f);
+        SettingPanel panel = Live<SettingPanel>();
+        Assert.True(panel.musicToggle.isOn);
+        panel.musicToggle.isOn = false;
+        Assert.Equal(0f, AudioManager.Instance.MusicVolume);
+        panel.soundToggle.isOn = false;
+        panel.lowToggle.isOn = true;
+        Assert.True(SingletonBase<QualitySetting>.Instance.IsLowQuality);
+        int played = AudioManager.Instance.playedSounds.Count;
+        GameHost.Tap("SettingPanel.CloseOnClick");
+        Assert.Equal(played, AudioManager.Instance.playedSounds.Count);
+        Engine.Quit();
+
+        Restart();
+        LaunchToHome();
+        Assert.Equal(0f, AudioManager.Instance.MusicVolume);
+        Assert.False(AudioManager.Instance.IsMusicAudible);
+        Assert.True(SingletonBase<QualitySetting>.Instance.IsLowQuality);
+        TopPage.Instance.SettingOnClick();
+        Engine.RunFor(1f);
+        panel = Live<SettingPanel>();
+        Assert.False(panel.musicToggle.isOn);
+        Assert.False(panel.soundToggle.isOn);
+        Assert.True(panel.lowToggle.isOn);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AdGrantsTheResourceWithinTheDailyLimit()
+    {
+        LaunchToHome();
+        PlayerData data = SingletonBase<PlayerData>.Instance;
+        int energy = data.GetPropNum(PropType.Energy);
+        int add = BuildSetting.Instance.adGetEnergyCouns[data.MaxCityIndex];
+        int limit = BuildSetting.Instance.adGetResLimit;
+        TipsPanel tips = null;
+        for (int i = 0; i < limit; i++)
+        {
+            TopPage.Instance.EnergyOnClick();
+            Engine.RunFor(1f);
+            tips = Live<TipsPanel>();
+            Assert.True(tips.adGo.activeSelf);
+            tips.OnAdClick();
+            Engine.RunFor(0.5f);
+            Assert.Equal(energy + add * (i + 1), data.GetPropNum(PropType.Energy));
+            Open(PanelType.RewardPanel);
+        }
+        Assert.False(tips.adGo.activeSelf);
+        Assert.True(tips.noAdGo.activeSelf);
+        Assert.Equal(limit, AdService.Shown.Count(s => s.kind == "RewardedVideo"));
+
+        // Past midnight the panel offers the ad again.
+        data.playerData.adInfo.lastLoginTime = DateTime.Now.AddDays(-1);
+        TopPage.Instance.EnergyOnClick();
+        Engine.RunFor(1f);
+        Assert.True(tips.adGo.activeSelf);
+
+        // A video closed early grants nothing and closes the panel.
+        AdService.VideoWatched = false;
+        tips.OnAdClick();
+        Engine.RunFor(1f);
+        Assert.Equal(energy + add * limit, data.GetPropNum(PropType.Energy));
+        Assert.DoesNotContain(PanelType.TipsPanel, UIManager.Instance.OpenPanels);
+
+        // The packet on the home screen grants crystals twice, then hides.
+        AdService.VideoWatched = true;
+        int crystal = data.GetPropNum(PropType.Crystal);
+        PacketManager packet = MainPage.Instance.packetManager;
+        packet.PacketOnClick();
+        Engine.RunFor(0.5f);
+        Assert.Equal(crystal + data.MaxCityIndex * 10 + 60, data.GetPropNum(PropType.Crystal));
+        Assert.True(packet.gameObject.activeSelf);
+        packet.PacketOnClick();
+        Engine.RunFor(0.5f);
+        Assert.Equal(2, data.PacketCount);
+        Assert.False(packet.gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LocalisedTextShowsTheChosenLanguage()
+    {
+        LaunchToHome();
+        GameObject go = new GameObject("StartText");
+        LocalizationText text = go.AddComponent<LocalizationText>();
+        text.localizationStr = "start";
+
+        text.ApplyLocalization(LanguageType.English);
+        Assert.Equal("Start", go.GetComponent<UnityEngine.UI.Text>().text);
+        text.ApplyLocalization(BuildSetting.Instance.languageType);
+        Assert.Equal("开始飞行", text.text.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
