@@ -110,13 +110,18 @@ public static class GameHost
     /// Items get a trigger box on the Item layer: props tagged ItemProp; obstacles tagged ItemObs, a
     /// low barrier to jump (with the JumpCheck box above it), a tall one to roll under (RollObstacle),
     /// a bus too high to jump. Roads get their end point and the trigger boxes at either end that
-    /// SectionCheck is told of.
+    /// SectionCheck is told of. The attack wave (AttackCheck) gets its box and a kinematic body.
     /// </summary>
     static void ShapePrefab(GameObject prefab)
     {
+        // The guide's triggers, a prefab an input type (GuideProp_Up...), span the road up to a jump's height.
+        if (prefab.name.StartsWith("GuideProp_"))
+            prefab.AddComponent<GuideProp>().inputType = Enum.Parse<PlayerInputType>(prefab.name.Substring(10));
         ItemBase item = prefab.GetComponents<ItemBase>().FirstOrDefault();
         int itemLayer = LayerMask.NameToLayer("Item");
-        if (item is PropBase)
+        if (item is GuideProp)
+            Box(prefab, "Collider", "ItemProp", itemLayer, new Vector3(0, 2, 0), new Vector3(6, 4, 1));
+        else if (item is PropBase)
             Box(prefab, "Collider", "ItemProp", itemLayer, new Vector3(0, 0.5f, 0), new Vector3(1, 1, 1));
         else if (item is RollObstacle)
             Box(prefab, "AboveBoxClider", "ItemObs", itemLayer, new Vector3(0, 1, 0), new Vector3(1.8f, 2, 0.5f));
@@ -132,6 +137,17 @@ public static class GameHost
             prefab.GetComponent<RoadBase>().endPointTran.localPosition = new Vector3(0, 0, 43.8f);
             Box(prefab, "EnterRoadCollider", "EnterRoadCollider", 0, new Vector3(0, 7, 0.5f), new Vector3(6, 14, 1));
             Box(prefab, "LeaveRoadCollider", "LeaveRoadCollider", 0, new Vector3(0, 7, 43.3f), new Vector3(6, 14, 1));
+        }
+        else if (prefab.GetComponents<AttackCheck>().Length > 0)
+        {
+            // The attack wave sent ahead after a monster is hit: a lane-wide trigger box its kinematic body carries.
+            BoxCollider box = prefab.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0, 1, 0);
+            box.size = new Vector3(1.8f, 2, 1);
+            Rigidbody body = prefab.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
         }
     }
 

@@ -36,6 +36,8 @@ public static class Program
             else GameHost.Tap(action.what);
         }
         Engine.RunFor(seconds - Time.time);
+        // The player leaves the game: OnApplicationQuit saves, so the next launch on this data folder shows it.
+        Engine.Quit();
 
         Console.WriteLine("Open panels: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<BasePanel>()
             .Where(p => p.gameObject.activeInHierarchy).Select(p => p.panelType)));

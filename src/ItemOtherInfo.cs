@@ -23,5 +23,11 @@ public class ItemOtherInfo : MonoSingletonBase<ItemOtherInfo>
         environmentTran.localEulerAngles = Vector3.zero;
         environmentTran.localScale = Vector3.one;
         environmentTran.gameObject.SetActive(true);
+        // 天空城的环境就是道路预制体S_Road1本身：它的进出检测框代表所挂的道路，用同样的id
+        foreach (RoadBase environmentRoad in environmentTran.GetComponents<RoadBase>())
+        {
+            RoadBase road = roadTran.GetComponent<RoadBase>();
+            environmentRoad.Init(road.roadId, road.sectionId);
+        }
     }
 }

@@ -261,6 +261,8 @@ public class PlayerController : MonoBehaviour
         playerMoveController.SetupDelayDead(isDizzDead);
         GetAnimManager().Dead(GetDeadBlend());
         playerMoveController.playerState = PlayerMoveController.PlayerMoveState.Dead;
+        // 装备的飞机随玩家坠毁
+        MonoSingletonBase<EquipmentMgr>.Instance.StopRun();
     }
 
     private float GetDeadBlend()
@@ -291,6 +293,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
         SingletonBase<GameData>.Instance.IsDead = true;
+        SingletonBase<PlayerData>.Instance.DeadCount += 1;
 
         if (SingletonBase<GameData>.Instance.FreeRebornCount > 0)
         {

@@ -97,6 +97,8 @@ public class Section : MonoBehaviour
             Vector3 nextPos = new Vector3(0, startPos.y, endZ);
             if (!isFlySection)
             {
+                // 进入段落即到了它的场景：穿过传送门后的城市或天空城（天空城的传送门据此通回城市）
+                SingletonBase<GameData>.Instance.CurRunSceneType = (SceneType)System.Enum.Parse(typeof(SceneType), SingletonBase<SectionData>.Instance.GetStartSceneType(id));
                 CreateSectionManager.Instance.CreateNextSection(nextPos);
             }
             else if (!CreateSectionManager.Instance.isEndFlyTime)
