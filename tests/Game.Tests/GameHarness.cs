@@ -46,6 +46,45 @@ public abstract class GameHarness : IDisposable
         Engine.RunFor(3f);
     }
 
+    protected static bool Open(PanelType type) => UIManager.Instance.OpenPanels.Contains(type);
+
+    /// <summary>
+    /// Launches on a save whose guide is done (as GuidePanel's clicks leave it) and whatever else
+    /// the test's save holds, then taps Start.
+    /// </summary>
+    protected void StartRun(Action save = null)
+    {
+        LaunchToHome();
+        PlayerGuideData guide = SingletonBase<PlayerGuideData>.Instance;
+        guide.IsFirstEnterGame = guide.IsMainPageStart = guide.IsUnlockTreasure = guide.IsOpenTreasure = guide.IsCityPageUpgrade
+            = guide.IsTaskPageGet = guide.IsRolePageChange = guide.IsEquipUpgrade = guide.IsRoleUpgrade = false;
+        guide.SaveData();
+        save?.Invoke();
+        Engine.Quit();
+        Restart();
+        LaunchToHome();
+        Engine.Seed(1);
+        MainPage.Instance.StartOnClick();
+        Engine.RunFor(2f);
+    }
+
+    /// <summary>
+    /// The game's robot steers until the condition holds; the checkpoint's reward offer is
+    /// answered as a player would, taking the resource reward.
+    /// </summary>
+    protected static void Drive(Func<bool> done, float seconds = 60)
+    {
+        PlayerController player = PlayerController.Instance;
+        if (player.GetComponent<RobotSetup>() == null) player.gameObject.AddComponent<RobotSetup>();
+        for (float t = 0; !done(); t += 0.1f)
+        {
+            Assert.True(t < seconds && Engine.Exceptions.Count == 0, Engine.Exceptions.FirstOrDefault()?.ToString() ?? "waited " + seconds + "s in vain");
+            if (Open(PanelType.RewardPanel)) RewardPanel.Instance.CloseOnClick();
+            else if (Open(PanelType.ADReward3Panel)) ADReward3Panel.Instance.OnReward2Click(1);
+            Engine.RunFor(0.1f);
+        }
+    }
+
     public void Dispose()
     {
         Engine.Reset();

@@ -11,37 +11,6 @@ public class RunGapsTests : GameHarness
     static PlayerData Save => SingletonBase<PlayerData>.Instance;
     static PlayerController Player => PlayerController.Instance;
     static SceneType Gate => MonoSingletonBase<SpaceController>.Instance.curSceneType;
-    static bool Open(PanelType type) => UIManager.Instance.OpenPanels.Contains(type);
-
-    /// <summary>Launches on a save whose guide is done and whatever else the test's save holds, then taps Start.</summary>
-    void StartRun(Action save = null)
-    {
-        LaunchToHome();
-        PlayerGuideData guide = SingletonBase<PlayerGuideData>.Instance;
-        guide.IsFirstEnterGame = guide.IsMainPageStart = guide.IsUnlockTreasure = guide.IsOpenTreasure = guide.IsCityPageUpgrade
-            = guide.IsTaskPageGet = guide.IsRolePageChange = guide.IsEquipUpgrade = guide.IsRoleUpgrade = false;
-        guide.SaveData();
-        save?.Invoke();
-        Engine.Quit();
-        Restart();
-        LaunchToHome();
-        Engine.Seed(1);
-        MainPage.Instance.StartOnClick();
-        Engine.RunFor(2f);
-    }
-
-    /// <summary>The game's robot steers until the condition holds; checkpoint offers are answered with the resource reward.</summary>
-    static void Drive(Func<bool> done, float seconds = 60)
-    {
-        if (Player.GetComponent<RobotSetup>() == null) Player.gameObject.AddComponent<RobotSetup>();
-        for (float t = 0; !done(); t += 0.1f)
-        {
-            Assert.True(t < seconds && Engine.Exceptions.Count == 0, Engine.Exceptions.FirstOrDefault()?.ToString() ?? "waited " + seconds + "s in vain");
-            if (Open(PanelType.RewardPanel)) RewardPanel.Instance.CloseOnClick();
-            else if (Open(PanelType.ADReward3Panel)) ADReward3Panel.Instance.OnReward2Click(1);
-            Engine.RunFor(0.1f);
-        }
-    }
 
     /// <summary>The scene of the sections laid ahead of the player.</summary>
     static string[] ScenesAhead() => Object.FindObjectsOfType<Section>().Where(s => s.transform.position.z > Player.transform.position.z)

@@ -14,34 +14,6 @@ public class RunRulesTests : GameHarness
     static GameData Data => SingletonBase<GameData>.Instance;
     static PlayerData Save => SingletonBase<PlayerData>.Instance;
     static PlayerController Player => PlayerController.Instance;
-    static bool Open(PanelType type) => UIManager.Instance.OpenPanels.Contains(type);
-
-    /// <summary>
-    /// Launches on a save whose guide is done (set as GuidePanel's clicks leave it) and whatever
-    /// else the test's save holds, then taps Start.
-    /// </summary>
-    void StartRun(Action save = null)
-    {
-        LaunchToHome();
-        PlayerGuideData guide = SingletonBase<PlayerGuideData>.Instance;
-        guide.IsFirstEnterGame = false;
-        guide.IsMainPageStart = false;
-        guide.IsUnlockTreasure = false;
-        guide.IsOpenTreasure = false;
-        guide.IsCityPageUpgrade = false;
-        guide.IsTaskPageGet = false;
-        guide.IsRolePageChange = false;
-        guide.IsEquipUpgrade = false;
-        guide.IsRoleUpgrade = false;
-        guide.SaveData();
-        save?.Invoke();
-        Engine.Quit();
-        Restart();
-        LaunchToHome();
-        Engine.Seed(1);
-        MainPage.Instance.StartOnClick();
-        Engine.RunFor(2f);
-    }
 
     /// <summary>The player runs into the item: a trigger contact from the item's own collider.</summary>
     static void Touch(ItemBase item)
@@ -69,21 +41,6 @@ public class RunRulesTests : GameHarness
             Assert.True(t < seconds, "waited " + seconds + "s in vain");
             Engine.RunFor(0.1f);
         }
-    }
-
-    /// <summary>
-    /// The game's robot steers the player until the condition holds; the checkpoint's reward
-    /// offer is answered as a player would, taking the resource reward.
-    /// </summary>
-    static void Drive(Func<bool> done, float seconds = 60)
-    {
-        if (Player.GetComponent<RobotSetup>() == null) Player.gameObject.AddComponent<RobotSetup>();
-        Until(() =>
-        {
-            if (Open(PanelType.RewardPanel)) RewardPanel.Instance.CloseOnClick();
-            else if (Open(PanelType.ADReward3Panel)) ADReward3Panel.Instance.OnReward2Click(1);
-            return done();
-        }, seconds);
     }
 
     /// <summary>Hits an obstacle (unless something already did) and lets the fall land: the revive offer opens.</summary>
