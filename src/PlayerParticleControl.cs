@@ -24,7 +24,8 @@ public class PlayerParticleControl : MonoBehaviour
     }
 
     SpawnPool particlePool;
-    Transform shieldTran;
+    [HideInInspector]
+    public Transform shieldTran;
     Transform dizziTran;
     Transform magnetTran;
     Transform speedLineTran;

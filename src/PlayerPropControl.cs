@@ -266,6 +266,7 @@ public class PlayerPropControl : MonoBehaviour
         GameData.Instance.totalProtextShieldTime = protectShieldTime;
 
         particleCon.ShowParticle(PlayerParticleControl.PlayerParticleType.Shield, 0, transform);
+        shieldMaterial = particleCon.shieldTran.GetComponentInChildren<Renderer>().material;
 
         isShieldEndTips = false;
     }
@@ -281,8 +282,6 @@ public class PlayerPropControl : MonoBehaviour
         seqence.Append(DOTween.To(() => { return shieldBrightness; }, x => shieldBrightness = x, 1, 0.3f));
         seqence.OnUpdate(() =>
         {
-            // shieldMaterial is never assigned in this class, so this needs it set before the
-            // shine starts.
             shieldMaterial.SetFloat("_Brightness", shieldBrightness);
         });
         seqence.SetLoops(6, LoopType.Restart);
