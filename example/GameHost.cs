@@ -20,10 +20,25 @@ public static class GameHost
         "LightController", "TreasureBox",
     };
 
+    /// <summary>The start's --robot: the player carries RobotSetup, which turns it into a test bot.</summary>
+    public static bool Robot;
+
+    /// <summary>
+    /// The panel prefabs' labels that carry a key of the localisation table (LocalizationText): the
+    /// home screen's start, rank, shop and settings buttons, the settings panel's title and switches.
+    /// </summary>
+    static readonly Dictionary<string, (string path, string key)[]> localisedLabels = new Dictionary<string, (string, string)[]>
+    {
+        ["HomePanel"] = new[] { ("mainPage/btnStart/Text", "start"), ("mainPage/btnRank/Text", "rank"), ("topPage/btnShop/Text", "shop"), ("topPage/btnSetting/Text", "setting") },
+        ["SettingPanel"] = new[] { ("Title", "setting"), ("musicToggle/Label", "music"), ("soundToggle/Label", "sound") },
+    };
+
     /// <summary>Loads StartScene; GameScene is built when the game loads it.</summary>
     public static void Launch()
     {
         Engine.SceneBuilders["GameScene"] = BuildGameScene;
+        Engine.FrameUpdated -= OnPanelsBuilt;
+        Engine.FrameUpdated += OnPanelsBuilt;
         // Entries of the panel prefabs' inspector lists: a week of sign-in days, the shop's gifts
         // and their award slots, the tiers on the rank rules.
         Engine.PlaceholderListCounts["SignWeekPanel.signWeekItems"] = 7;
@@ -107,13 +122,23 @@ public static class GameHost
     };
 
     /// <summary>
-    /// Items get a trigger box on the Item layer: props tagged ItemProp; obstacles tagged ItemObs, a
-    /// low barrier to jump (with the JumpCheck box above it), a tall one to roll under (RollObstacle),
-    /// a bus too high to jump. Roads get their end point and the trigger boxes at either end that
-    /// SectionCheck is told of. The attack wave (AttackCheck) gets its box and a kinematic body.
+    /// Panels get their localised labels. Items get a trigger box on the Item layer: props tagged
+    /// ItemProp; obstacles tagged ItemObs, a low barrier to jump (with the JumpCheck box above it), a
+    /// tall one to roll under (RollObstacle), a bus too high to jump. Roads get their end point and
+    /// the trigger boxes at either end that SectionCheck is told of. The attack wave (AttackCheck)
+    /// gets its box and a kinematic body.
     /// </summary>
     static void ShapePrefab(GameObject prefab)
     {
+        if (localisedLabels.TryGetValue(prefab.name, out var labels))
+        {
+            foreach (var (path, key) in labels)
+            {
+                LocalizationText label = prefab.transform.Find(path).gameObject.AddComponent<LocalizationText>();
+                label.text = label.GetComponent<UnityEngine.UI.Text>();
+                label.localizationStr = key;
+            }
+        }
         // The guide's triggers, a prefab an input type (GuideProp_Up...), span the road up to a jump's height.
         if (prefab.name.StartsWith("GuideProp_"))
             prefab.AddComponent<GuideProp>().inputType = Enum.Parse<PlayerInputType>(prefab.name.Substring(10));
@@ -172,6 +197,19 @@ public static class GameHost
             go.SetActive(true);
         }
         new GameObject("GameScene").AddComponent<GameScene>();
+    }
+
+    /// <summary>
+    /// Once GameScene has built the panels (the home panel shows), its labels take the build's
+    /// language, and with --robot the player gets RobotSetup.
+    /// </summary>
+    static void OnPanelsBuilt()
+    {
+        if (Object.FindObjectOfType<HomePanel>() == null) return;
+        Engine.FrameUpdated -= OnPanelsBuilt;
+        foreach (LocalizationText label in UIManager.Instance.GetComponentsInChildren<LocalizationText>(true))
+            label.ApplyLocalization(BuildSetting.Instance.languageType);
+        if (Robot) PlayerController.Instance.gameObject.AddComponent<RobotSetup>();
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The start: dotnet run --project example -- [--seconds N] [--data DIR] [--server] [T:Type.Method] [T:key:KeyName] [T:swipe:left|right|up|down]
+/// The start: dotnet run --project example -- [--seconds N] [--data DIR] [--server] [--robot] [T:Type.Method] [T:key:KeyName] [T:swipe:left|right|up|down]
 /// </summary>
 public static class Program
 {
@@ -17,6 +17,7 @@ public static class Program
         {
             if (args[i] == "--seconds") seconds = float.Parse(args[++i], CultureInfo.InvariantCulture);
             else if (args[i] == "--data") Engine.DataPath = args[++i];
+            else if (args[i] == "--robot") GameHost.Robot = true;
             else if (args[i] == "--server") Environment.SetEnvironmentVariable("GAME_SERVER_URL", new GameServerStandIn().Start());
             else
             {

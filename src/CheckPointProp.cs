@@ -30,7 +30,15 @@ public class CheckPointProp : PropBase {
         CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.Level_Check, new string[] { "Level", (SingletonBase<PlayerData>.Instance.CurCityIndex + 1).ToString() });
         CollectInfoEvent.SendEvent(CollectInfoEvent.EventType.Level_CheckOnce, new string[] { "Count", SingletonBase<GameData>.Instance.GoThroughCheckPoint.ToString() });
 
-        UIManager.Instance.ShowPanel(PanelType.ADReward3Panel);
+        if (BuildSetting.Instance.isOpenTurnTable)
+        {
+            TurnTablePanel.Instance.InitData(TurnTableType.CheckpointTurnTable);
+            UIManager.Instance.ShowPanel(PanelType.TurnTablePanel);
+        }
+        else
+        {
+            UIManager.Instance.ShowPanel(PanelType.ADReward3Panel);
+        }
     }
 
     public override void Recycle()

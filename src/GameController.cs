@@ -101,6 +101,11 @@ public class GameController : MonoSingletonBase<GameController>
 
         int musicIndex = SingletonBase<PlayerData>.Instance.CurCityIndex + 1;
         AudioManager.Instance.PlayMusic((MusicName)musicIndex);
+
+        if (!SingletonBase<PlayerGuideData>.Instance.IsFirstEnterGame)
+        {
+            ShowAdSkillPanel();
+        }
     }
 
     /// <summary>
@@ -316,7 +321,14 @@ public class GameController : MonoSingletonBase<GameController>
 
     public void ShowAdSkillPanel()
     {
-        
+        if (SingletonBase<PlayerShopData>.Instance.IsAutoFly())
+        {
+            PlayerController.Instance.playerMoveController.StartFly(PlayerMoveController.FlyType.AdFly, 1);
+        }
+        else
+        {
+            UIManager.Instance.ShowPanel(PanelType.AutoFlyPanel);
+        }
     }
 
     #endregion

@@ -65,12 +65,25 @@ public abstract class GameHarness : IDisposable
         LaunchToHome();
         Engine.Seed(1);
         MainPage.Instance.StartOnClick();
-        Engine.RunFor(2f);
+        Engine.RunFor(1f);
+        AnswerFlightOffer();
+        Engine.RunFor(1f);
     }
 
     /// <summary>
-    /// The game's robot steers until the condition holds; the checkpoint's reward offer is
-    /// answered as a player would, taking the resource reward.
+    /// The flight offered at a run's start (AutoFlyPanel) is answered as a player would: closed, or
+    /// taken where it is free and can't be closed.
+    /// </summary>
+    protected static void AnswerFlightOffer()
+    {
+        AutoFlyPanel offer = UnityEngine.Object.FindObjectOfType<AutoFlyPanel>();
+        if (offer.BtnClose.gameObject.activeSelf) offer.OnCloseClick();
+        else offer.OnFreeClick();
+    }
+
+    /// <summary>
+    /// The game's robot steers until the condition holds; the checkpoint's lucky wheel is spun as
+    /// a player would.
     /// </summary>
     protected static void Drive(Func<bool> done, float seconds = 60)
     {
@@ -80,7 +93,7 @@ public abstract class GameHarness : IDisposable
         {
             Assert.True(t < seconds && Engine.Exceptions.Count == 0, Engine.Exceptions.FirstOrDefault()?.ToString() ?? "waited " + seconds + "s in vain");
             if (Open(PanelType.RewardPanel)) RewardPanel.Instance.CloseOnClick();
-            else if (Open(PanelType.ADReward3Panel)) ADReward3Panel.Instance.OnReward2Click(1);
+            else if (Open(PanelType.TurnTablePanel) && TurnTablePanel.Instance.turnTable.turnBtn.interactable) TurnTablePanel.Instance.turnTable.OnTurnClick();
             Engine.RunFor(0.1f);
         }
     }

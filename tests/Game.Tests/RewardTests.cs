@@ -136,12 +136,11 @@ public class RewardTests : GameHarness
     }
 
     [Fact]
-    public void TheLuckyWheelPicksByWeightStopsOnThePrizeAndGrantsIt()
+    public void TheLuckyWheelAtACheckpointPicksByWeightStopsOnThePrizeAndGrantsIt()
     {
-        LaunchToHome();
-        UIManager.Instance.ShowPanel(PanelType.TurnTablePanel);
-        TurnTablePanel.Instance.SetShowTurnTabel(TurnTableType.CheckpointTurnTable);
-        Engine.RunFor(1f);
+        StartRun();
+        Drive(() => Open(PanelType.TurnTablePanel));
+        Assert.True(SingletonBase<GameData>.Instance.IsPause);
         TurnTable wheel = TurnTablePanel.Instance.turnTable;
         var awards = TurnTableSetting.Instance.GetTurnTableData((int)TurnTableType.CheckpointTurnTable).turnTableAwardCities[Data.MaxCityIndex].turnTableAwards;
 

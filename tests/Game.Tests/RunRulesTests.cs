@@ -69,16 +69,14 @@ public class RunRulesTests : GameHarness
     [Fact]
     public void PowerUpsCountDownOnTheHudAndEnd()
     {
-        StartRun();
+        // The second game's start (the tutorial run behind) offers a free flight, which the player
+        // takes: it lifts the player over the road, where the timed effects taken count down on the
+        // HUD and end.
+        StartRun(() => Save.GameCount = 1);
         PlayerPropControl props = Player.playerPropController;
         GameUIPanel ui = GameUIPanel.Instance;
         int multiple = Data.ScoreMultiple;
-
-        // The auto-fly offer pauses the run; its free flight lifts the player over the road, where
-        // the timed effects taken at the same moment count down and end with it.
-        UIManager.Instance.ShowPanel(PanelType.AutoFlyPanel);
-        Assert.True(Data.IsPause);
-        GameHost.Tap("AutoFlyPanel.OnFreeClick");
+        Assert.True(Data.IsAircraft);
         Assert.False(Data.IsPause || Open(PanelType.AutoFlyPanel));
         props.StartMagnet();
         props.StartDoubleCoin(false);
@@ -88,7 +86,7 @@ public class RunRulesTests : GameHarness
         Assert.True(Data.IsAircraft && ui.aircraftGo.activeSelf && ui.magnetGo.activeSelf && ui.doubleCoinGo.activeSelf && ui.doubleScoreGo.activeSelf);
         Assert.InRange(int.Parse(ui.magnetTimeTxt.text), 1, 9);
         Assert.InRange(ui.magnetFillImg.fillAmount, 0.1f, 0.9f);
-        Until(() => !Data.IsAircraft);
+        Until(() => !Data.IsAircraft && !Data.IsMagnet && !Data.IsDoubleCoin && !Data.IsDoubleScore);
         Assert.False(ui.aircraftGo.activeSelf || ui.magnetGo.activeSelf || ui.doubleCoinGo.activeSelf || ui.doubleScoreGo.activeSelf);
         Assert.False(Data.IsAircraft || Data.IsMagnet || Data.IsDoubleCoin || Data.IsDoubleScore);
         Assert.Equal(multiple, Data.ScoreMultiple);
@@ -102,9 +100,13 @@ public class RunRulesTests : GameHarness
         Touch(Ahead<ObstacleBase>());
         Assert.False(Data.IsProtectShield || ui.sheildGo.activeSelf || Player.IsDeadState());
 
-        // A checkpoint speeds the run up and offers three rewards; the run waits on the choice.
+        // A checkpoint speeds the run up and, with the build's lucky wheel switched off, offers
+        // three rewards; the run waits on the choice.
         int checkPoints = Data.GoThroughCheckPoint;
-        Touch(Ahead<CheckPointProp>());
+        CheckPointProp checkPoint = Ahead<CheckPointProp>();
+        BuildSetting.Instance.isOpenTurnTable = false;
+        Touch(checkPoint);
+        BuildSetting.Instance.isOpenTurnTable = true;
         Assert.Equal(checkPoints + 1, Data.GoThroughCheckPoint);
         Assert.True(Open(PanelType.ADReward3Panel) && Data.IsPause);
         ADReward3Panel.Instance.OnReward1Click(1);
@@ -204,7 +206,7 @@ public class RunRulesTests : GameHarness
         // buildings and 30 monster hits carried towards the next chest (50 make one).
         StartRun(() => { Save.ScoreRecord = 1990; Save.ScoreMultiple = 50; Save.HitMonster = 30; });
         int energyBefore = Save.GetPropNum(PropType.Energy);
-        Engine.RunFor(1f);
+        Engine.RunFor(2f);
         Die();
         int score = Mathf.RoundToInt(Data.ScoreCount), energy = Data.EnergyCount;
         Until(() => Open(PanelType.ScorePanel), 10);

@@ -17,11 +17,17 @@ public class RunTests : GameHarness
         LaunchToHome();
         SingletonBase<PlayerGuideData>.Instance.IsFirstEnterGame = false;
         MainPage.Instance.StartOnClick();
+        Engine.RunFor(1f);
+        AnswerFlightOffer();
     }
 
     static void RunTo(float z)
     {
-        for (int i = 0; i < 1000 && Pos.z < z && !Player.IsDeadState(); i++) Engine.Step();
+        for (int i = 0; i < 1000 && Pos.z < z && !Player.IsDeadState(); i++)
+        {
+            Engine.Step();
+            if (Open(PanelType.AutoFlyPanel)) AnswerFlightOffer();
+        }
     }
 
     [Fact]
@@ -47,7 +53,7 @@ public class RunTests : GameHarness
         Assert.Contains(PanelType.GameUIPanel, UIManager.Instance.OpenPanels);
 
         Engine.PressKey(KeyCode.UpArrow);
-        Engine.Step(4);
+        Engine.Step(10);
         Assert.Equal(PlayerMoveController.PlayerMoveState.Jump, State);
         Assert.True(Pos.y > 0.5f);
         RunTo(36);

@@ -127,6 +127,13 @@ public class ServiceTests : GameHarness
         Assert.Equal(1, shop.GetGiftDate(ShopSettingData.Instance.shopSettingStructs[0].id).buyTims);
         Assert.True(shop.IsAutoFly());
         Assert.Equal(3, StoreStandIn.Purchases.Count);
+
+        // That gift is the flight: a run's start (past the tutorial) flies with no offer.
+        SingletonBase<PlayerGuideData>.Instance.IsFirstEnterGame = false;
+        MainPage.Instance.StartOnClick();
+        Engine.RunFor(2f);
+        Assert.True(SingletonBase<GameData>.Instance.IsAircraft);
+        Assert.DoesNotContain(PanelType.AutoFlyPanel, UIManager.Instance.OpenPanels);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -268,15 +275,25 @@ public class ServiceTests : GameHarness
     [Fact]
     public void LocalisedTextShowsTheChosenLanguage()
     {
+        static string Label(Component owner, string path) => owner.transform.Find(path).GetComponent<UnityEngine.UI.Text>().text;
         LaunchToHome();
-        GameObject go = new GameObject("StartText");
-        LocalizationText text = go.AddComponent<LocalizationText>();
-        text.localizationStr = "start";
+        Assert.Equal("开始飞行", Label(MainPage.Instance.btnStart.transform, "Text"));
 
-        text.ApplyLocalization(LanguageType.English);
-        Assert.Equal("Start", go.GetComponent<UnityEngine.UI.Text>().text);
-        text.ApplyLocalization(BuildSetting.Instance.languageType);
-        Assert.Equal("开始飞行", text.text.text);
+        // Another language in the build's settings: the home screen and settings panel show it.
+        BuildSetting.Instance.languageType = LanguageType.English;
+        try
+        {
+            Restart();
+            LaunchToHome();
+            Assert.Equal("Start", Label(MainPage.Instance.btnStart.transform, "Text"));
+            TopPage.Instance.SettingOnClick();
+            Engine.RunFor(1f);
+            Assert.Equal("Music", Label(Live<SettingPanel>().musicToggle, "Label"));
+        }
+        finally
+        {
+            BuildSetting.Instance.languageType = LanguageType.Chinese;
+        }
         Assert.Empty(Engine.Exceptions);
     }
 }
