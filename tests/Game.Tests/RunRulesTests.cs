@@ -93,10 +93,10 @@ public class RunRulesTests : GameHarness
         Engine.RunFor(1.5f);
         Assert.Equal(PlayerMoveController.PlayerMoveState.Run, Player.playerMoveController.playerState);
 
-        // The shield counts down and absorbs one hit.
+        // The shield counts down, shining in its last three seconds, and absorbs one hit.
         props.StartProtectShield();
-        Engine.Step(3);
-        Assert.True(ui.sheildGo.activeSelf && ui.sheildFillImg.fillAmount < 1);
+        Until(() => ui.sheildFillImg.fillAmount < 0.25f);
+        Assert.True(ui.sheildGo.activeSelf);
         Touch(Ahead<ObstacleBase>());
         Assert.False(Data.IsProtectShield || ui.sheildGo.activeSelf || Player.IsDeadState());
 

@@ -263,6 +263,25 @@ public class TaskTests : GameHarness
         panel.EnterMainPageOnClick();
         Assert.Equal(HomePageType.MainPage, HomePanel.Instance.GetCurHomePageType());
         Assert.Equal(GuideStep.MainPageStart, panel.CurGuideStep);
+
+        // The third role (announced when the third city unlocks) brings a capsule and the
+        // awakening guide, whose steps lead through one awakening.
+        player.MaxCityIndex = 2;
+        UIManager.Instance.ShowPanel(PanelType.NewRolePanel);
+        Engine.RunFor(3f);
+        UnityEngine.Object.FindObjectOfType<NewRolePanel>().OnCloseClick();
+        Engine.RunFor(1f);
+        Assert.Equal(GuideStep.RoleUpRewardTip, panel.CurGuideStep);
+        panel.RoleUpRewardTipClick();
+        panel.RoleUpEnterRolePageClick();
+        Engine.RunFor(1f);
+        panel.EnterRoleUpPanelClick();
+        Engine.RunFor(1f);
+        panel.RoleUpClick();
+        panel.RoleLevelTipClick();
+        panel.RoleUpBackClick();
+        panel.RoleUpTipClick();
+        Assert.Equal(1, player.RoleEffectLevel);
         Assert.Empty(Engine.Exceptions);
 
         Engine.Quit();
@@ -272,6 +291,8 @@ public class TaskTests : GameHarness
         Assert.False(guide.IsCityPageUpgrade);
         Assert.All(Enumerable.Range(19, 5), step => Assert.True(guide.IsFinishGuideStep(step)));
         Assert.False(guide.IsFinishGuideStep(24));
+        Assert.False(guide.IsRoleUpgrade);
+        Assert.All(Enumerable.Range(33, 7), step => Assert.True(guide.IsFinishGuideStep(step)));
         Assert.Equal(GuideStep.Null, MonoSingletonBase<GuidePanel>.Instance.CurGuideStep);
         Assert.Empty(Engine.Exceptions);
     }
