@@ -31,9 +31,6 @@ public class CityUpMatPanel : BasePanel
     {
         base.Init();
         Instance = this;
-        // Set when the panel is initialised, so the daily reset in Refresh compares against this
-        // moment.
-        SingletonBase<PlayerData>.Instance.playerData.adInfo.lastLoginTime = DateTime.Now;
     }
     public override void OnCloseClick()
     {
@@ -64,13 +61,15 @@ public class CityUpMatPanel : BasePanel
     void Refresh()
     {
         var lastLoginTime = SingletonBase<PlayerData>.Instance.playerData.adInfo.lastLoginTime;
-        // Resets all three daily counters when the calendar day differs from lastLoginTime.
+        // Resets all three daily counters when the calendar day differs from lastLoginTime, and
+        // moves that stamp to today.
         if (DateTime.Now.Year != lastLoginTime.Year ||
             (DateTime.Now.Year == lastLoginTime.Year &&
             DateTime.Now.Month != lastLoginTime.Month) ||
             (DateTime.Now.Month == lastLoginTime.Month &&
             DateTime.Now.Day != lastLoginTime.Day))
         {
+            SingletonBase<PlayerData>.Instance.playerData.adInfo.lastLoginTime = DateTime.Now;
             SingletonBase<PlayerData>.Instance.playerData.adInfo.VideoGetJewel = 0;
             SingletonBase<PlayerData>.Instance.playerData.adInfo.VideoGetEnergy = 0;
             SingletonBase<PlayerData>.Instance.playerData.adInfo.VideoGetCrystal = 0;

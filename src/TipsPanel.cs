@@ -24,8 +24,6 @@ public class TipsPanel : BasePanel
         base.Init();
 
         Instance = this;
-        //登录时间
-        SingletonBase<PlayerData>.Instance.playerData.adInfo.lastLoginTime = System.DateTime.Now;
     }
     public override void OnCloseClick()
     {
@@ -65,11 +63,12 @@ public class TipsPanel : BasePanel
     void Refresh()
     {
         DateTime loginTime = SingletonBase<PlayerData>.Instance.playerData.adInfo.lastLoginTime; //上次登录时间
-        // Counters reset when the stored login date differs from today's calendar day; Init stamps
-        // the login time with the current moment, so after Init this only fires if the panel stays
-        // open across midnight.
+        // Counters reset when the stored login date differs from today's calendar day, and the
+        // stamp moves to today.
         if (System.DateTime.Now.Year != loginTime.Year || System.DateTime.Now.Month != loginTime.Month || System.DateTime.Now.Day != loginTime.Day)
         {
+            //登录时间
+            SingletonBase<PlayerData>.Instance.playerData.adInfo.lastLoginTime = System.DateTime.Now;
             SingletonBase<PlayerData>.Instance.playerData.adInfo.VideoGetJewel = 0;
             SingletonBase<PlayerData>.Instance.playerData.adInfo.VideoGetEnergy = 0;
             SingletonBase<PlayerData>.Instance.playerData.adInfo.VideoGetCrystal = 0;

@@ -225,40 +225,53 @@ public class ServiceTests : GameHarness
     {
         LaunchToHome();
         PlayerData data = SingletonBase<PlayerData>.Instance;
-        int energy = data.GetPropNum(PropType.Energy);
         int add = BuildSetting.Instance.adGetEnergyCouns[data.MaxCityIndex];
         int limit = BuildSetting.Instance.adGetResLimit;
-        TipsPanel tips = null;
-        for (int i = 0; i < limit; i++)
+        // Each watched video grants the energy, up to the day's limit; then the ad is refused.
+        void WatchUpToTheLimit()
         {
-            TopPage.Instance.EnergyOnClick();
+            int energy = data.GetPropNum(PropType.Energy), videos = AdService.Shown.Count;
+            TipsPanel tips = null;
+            for (int i = 0; i <= limit; i++)
+            {
+                TopPage.Instance.EnergyOnClick();
+                Engine.RunFor(1f);
+                tips = Live<TipsPanel>();
+                if (i == limit) break;
+                Assert.True(tips.adGo.activeSelf);
+                tips.OnAdClick();
+                Engine.RunFor(0.5f);
+                Assert.Equal(energy + add * (i + 1), data.GetPropNum(PropType.Energy));
+                Open(PanelType.RewardPanel);
+            }
+            Assert.False(tips.adGo.activeSelf);
+            Assert.True(tips.noAdGo.activeSelf);
+            Assert.Equal(limit, AdService.Shown.Skip(videos).Count(s => s.kind == "RewardedVideo"));
+            tips.OnCloseClick();
             Engine.RunFor(1f);
-            tips = Live<TipsPanel>();
-            Assert.True(tips.adGo.activeSelf);
-            tips.OnAdClick();
-            Engine.RunFor(0.5f);
-            Assert.Equal(energy + add * (i + 1), data.GetPropNum(PropType.Energy));
-            Open(PanelType.RewardPanel);
         }
-        Assert.False(tips.adGo.activeSelf);
-        Assert.True(tips.noAdGo.activeSelf);
-        Assert.Equal(limit, AdService.Shown.Count(s => s.kind == "RewardedVideo"));
+        WatchUpToTheLimit();
 
-        // Past midnight the panel offers the ad again.
+        // The next day's launch offers the ad again. A video closed early grants nothing and
+        // closes the panel; the limit holds after the reset.
         data.playerData.adInfo.lastLoginTime = DateTime.Now.AddDays(-1);
+        data.SaveData();
+        Restart();
+        LaunchToHome();
+        data = SingletonBase<PlayerData>.Instance;
+        int before = data.GetPropNum(PropType.Energy);
         TopPage.Instance.EnergyOnClick();
         Engine.RunFor(1f);
-        Assert.True(tips.adGo.activeSelf);
-
-        // A video closed early grants nothing and closes the panel.
+        Assert.True(Live<TipsPanel>().adGo.activeSelf);
         AdService.VideoWatched = false;
-        tips.OnAdClick();
+        Live<TipsPanel>().OnAdClick();
         Engine.RunFor(1f);
-        Assert.Equal(energy + add * limit, data.GetPropNum(PropType.Energy));
+        Assert.Equal(before, data.GetPropNum(PropType.Energy));
         Assert.DoesNotContain(PanelType.TipsPanel, UIManager.Instance.OpenPanels);
+        AdService.VideoWatched = true;
+        WatchUpToTheLimit();
 
         // The packet on the home screen grants crystals twice, then hides.
-        AdService.VideoWatched = true;
         int crystal = data.GetPropNum(PropType.Crystal);
         PacketManager packet = MainPage.Instance.packetManager;
         packet.PacketOnClick();
