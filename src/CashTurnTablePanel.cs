@@ -115,8 +115,7 @@ public class CashTurnTablePanel : BasePanel
         // Resets run only when the clock has passed the stored daily mark.
         if (now > tamrp)
         {
-            // Compares only the day of the month.
-            if (now.Day != tamrp.Day)
+            if (now.Date != tamrp.Date)
             {
                 //时间是隔天
                 SingletonBase<PlayerCashTurnTableData>.Instance.DailyCleanData();

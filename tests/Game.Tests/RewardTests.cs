@@ -273,8 +273,9 @@ public class RewardTests : GameHarness
         Assert.Equal((12, 15, true, true, 5, 5), (Cash.UselotteryCount, Cash.LotteryTotalCount, Cash.IsOpenBox1, Cash.IsOpenBox2, Cash.WatchAdCount, Cash.GameEndCount));
         Assert.Equal(3, Cash.GetRewardProgressCount(PropType.CashReawrd1));
 
-        // The next day the day's spins, boxes and popup counts start again; the week's prizes stay.
-        Cash.cashTurnTableData.cleanDay = DateTime.Now.AddDays(-1);
+        // On a later day (here a month on, the same day of the month) the day's spins, boxes and
+        // popup counts start again; the week's prizes stay.
+        Cash.cashTurnTableData.cleanDay = DateTime.Now.AddMonths(-1);
         Relaunch();
         Assert.Equal((0, 0, false, false, 0, 0), (Cash.UselotteryCount, Cash.LotteryTotalCount, Cash.IsOpenBox1, Cash.IsOpenBox2, Cash.WatchAdCount, Cash.GameEndCount));
         Assert.Equal(DateTime.Now.Date, Cash.CleanDay.Date);
