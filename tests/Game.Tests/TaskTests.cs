@@ -160,6 +160,10 @@ public class TaskTests : GameHarness
         }
         Assert.Equal(5, ach.GetCount("RunCount"));
         Assert.Equal(20, ach.GetCount("KillCount"));
+        // A run's new record (ScorePanel) counts towards the score achievement; a building's
+        // upgrade, which raises the score multiple, does not.
+        SingletonBase<AchievementCheckManager>.Instance.Check(AchievementType.HistoryScore, 2722);
+        player.UpgradeBuilding(0, 0);
         BottomPage.Instance.TaskPageOnClick();
         Engine.RunFor(1f);
         TaskPage.Instance.AchievementOnClick();
@@ -167,6 +171,7 @@ public class TaskTests : GameHarness
         AchievementItem run = Object.FindObjectsOfType<AchievementItem>().First(i => i.Index == 1);
         AchievementItem kill = Object.FindObjectsOfType<AchievementItem>().First(i => i.Index == 2);
         Assert.Equal("5/5", run.progressText.text);
+        Assert.Equal("2722/2000", Object.FindObjectsOfType<AchievementItem>().First(i => i.Index == 8).progressText.text);
         Assert.True(run.btnGet.activeSelf);
 
         int energy = player.GetPropNum(PropType.Energy);
