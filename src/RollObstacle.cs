@@ -16,6 +16,7 @@ public class RollObstacle : ObstacleBase
             Transform tran = transform.Find("AboveBoxClider");
             tran.gameObject.SetActive(false);
             SingletonBase<GameData>.Instance.SlideThroughObstacle += 1;
+            SingletonBase<GameData>.Instance.SlidCrash += 1;
         }
         else
         {

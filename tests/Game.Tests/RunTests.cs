@@ -124,6 +124,9 @@ public class RunTests : GameHarness
         Assert.False(Player.IsDeadState());
         Assert.True(Pos.z >= 145);
         Assert.True(turns >= 2 && jumps >= 1 && rolls >= 1, $"turns {turns}, jumps {jumps}, rolls {rolls}");
+        // Its slide under the bar counts for the daily slide task too.
+        Assert.Equal(1, Run.SlideThroughObstacle);
+        Assert.Equal(1, Run.SlidCrash);
         Assert.Empty(Engine.Exceptions);
     }
 }
