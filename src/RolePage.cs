@@ -168,6 +168,7 @@ public class RolePage : BasePage
 
     public void RefreshRoleEffect()
     {
+        levelText.text = "等级：" + PlayerData.Instance.RoleEffectLevel;
         var arr = ModelData.Instance.GetRoleEffectArr(roleIdList[0]);
         for (int i = 0; i < itemList.Count; i++)
         {

@@ -162,6 +162,7 @@ public class EquipmentTests : GameHarness
         Assert.Equal(1, data.RoleEffectLevel);
         Assert.Equal(2 - RoleEffectData.Instance.GetCostCount(1), data.GetPropNum(PropType.Capsule));
         Assert.Equal(RoleEffectData.Instance.GetTotalValue(1) + "%", panel.curAddValue.text);
+        Assert.Equal("等级：1", page.levelText.text);
         Engine.RunFor(2f);
         panel.OnCloseClick();
         Engine.RunFor(1f);
