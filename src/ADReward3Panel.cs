@@ -49,6 +49,7 @@ public class ADReward3Panel : BasePanel
     /// </summary>
     PropType delayPropType;
     int getCount;
+    bool isRewardShown;
 
     public override void Init()
     {
@@ -84,6 +85,9 @@ public class ADReward3Panel : BasePanel
         MonoSingletonBase<AdManager>.Instance.ShowAD(ADType.NativeStartAD, ADSpot.ADReward3PanelStart);
         MonoSingletonBase<HandPanel>.Instance.Show(HandShowType.ADReward3Panel);
         MonoSingletonBase<GameController>.Instance.Pause();
+        delayPropType = PropType.FreeReborn;
+        getCount = 0;
+        isRewardShown = false;
 
         modelImg.gameObject.SetActive(true);
         showUIModel.gameObject.SetActive(true);
@@ -395,6 +399,7 @@ public class ADReward3Panel : BasePanel
                     };
                 }
                 // The reward display always shows 1 for power-ups, whatever the strength level.
+                isRewardShown = true;
                 RewardPanel.Instance.InitData((int)propType, 1);
                 UIManager.Instance.ShowPanel(PanelType.RewardPanel);
                 break;
@@ -419,6 +424,7 @@ public class ADReward3Panel : BasePanel
                 }
                 // 获得道具
                 SingletonBase<PlayerData>.Instance.AddPropNum(propType, count);
+                isRewardShown = true;
                 RewardPanel.Instance.InitData((int)propType, count);
                 UIManager.Instance.ShowPanel(PanelType.RewardPanel);
                 break;
@@ -484,6 +490,7 @@ public class ADReward3Panel : BasePanel
                     // 获得碎片
                     PropType typeID = (PropType)(int.Parse(canDrawIds[UnityEngine.Random.Range(0, canDrawIds.Count)]));
                     SingletonBase<PlayerData>.Instance.AddPropNum(typeID, 1);
+                    isRewardShown = true;
                     RewardPanel.Instance.InitData((int)typeID, 1);
                     UIManager.Instance.ShowPanel(PanelType.RewardPanel);
                 }
@@ -509,15 +516,15 @@ public class ADReward3Panel : BasePanel
     {
         base.Hide();
         MonoSingletonBase<AdManager>.Instance.ShowAD(ADType.NativeEndAD, ADSpot.ADReward3PanelEnd);
-        // When isOpenFreeToy is on, resuming is left to the follow-up panels or RewardPanel
-        // callbacks, so Hide does not resume here.
-        if (!BuildSetting.Instance.isOpenFreeToy)
+        // When isOpenFreeToy is on and a reward panel was shown, resuming is left to the follow-up
+        // panels or RewardPanel callbacks, so Hide does not resume here.
+        if (!BuildSetting.Instance.isOpenFreeToy || !isRewardShown)
         {
             MonoSingletonBase<GameController>.Instance.Resume();
         }
 
-        // Pending flight for an Aircraft pick: 2 after an ad, 1 otherwise. delayPropType is not
-        // reset, so a value left from an earlier show carries over into later hides.
+        // Pending flight for an Aircraft pick: 2 after an ad, 1 otherwise. delayPropType is reset
+        // in Show, so only a pick from the current show counts.
         switch (delayPropType)
         {
             case PropType.Aircraft:
