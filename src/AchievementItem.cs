@@ -212,7 +212,7 @@ public class AchievementItem : MonoBehaviour
                 moveSeq.AppendCallback(() => {
                     SetData();
                     //方法分离，防止重复触发判断
-                    if (curLevel + 1 < targetCountArr.Length)
+                    if (curLevel < targetCountArr.Length)
                     {
                         int index = TransformIndex;
                         AchievementPage.Instance.MoveItemToBottom(index);
