@@ -52,8 +52,8 @@ public class BoxItem : MonoBehaviour
 
     private void Awake()
     {
-        // The handler is added in Awake and never removed in the code shown, so the manager keeps
-        // a reference to this slot for as long as it raises the event.
+        // The handler is added in Awake and removed in OnDestroy, so the manager keeps
+        // a reference to this slot only while the slot exists.
         MonoSingletonBase<TreasureMgr>.Instance.refreshTreasureDataInfo += Instance_RefreshTreasureDataInfo;
         tweenBoxItems = base.gameObject.GetComponentsInChildren<TweenBoxItem>().ToList();
         // This replaces any BoxAnim assigned in the inspector with the one on unLockGo, which may
@@ -63,6 +63,11 @@ public class BoxItem : MonoBehaviour
     private void Start()
     {
 
+    }
+
+    private void OnDestroy()
+    {
+        MonoSingletonBase<TreasureMgr>.Instance.refreshTreasureDataInfo -= Instance_RefreshTreasureDataInfo;
     }
 
     public void PlayerTween()
