@@ -179,13 +179,14 @@ public class CashLuckyRewardPanel : BasePanel
         for (int i = 0; i < newConfigList.Count; i++)
         {
             float progress = GetFreeToyProgree(newConfigList[i].propType);
-            if (progress >= 0.4f)
-                newConfigList[i].pb = newConfigList[i].pb * 0.333333334f;
+            if (progress >= 0.8667f)
+                newConfigList[i].pb = 0;
             else if (progress >= 0.6f)
                 newConfigList[i].pb = newConfigList[i].pb * 0.666666666666f;
-            else if (progress >= 0.8667f)
-                newConfigList[i].pb = 0;
+            else if (progress >= 0.4f)
+                newConfigList[i].pb = newConfigList[i].pb * 0.333333334f;
         }
+        pList = newConfigList.Select(x => x.pb).ToList();
         int index = ProbabilityMgr.GetRand(pList);
         CashRewardLottery cashRewardlottery = newConfigList[index]; 
 
