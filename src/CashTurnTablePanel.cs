@@ -443,8 +443,16 @@ public class CashTurnTablePanel : BasePanel
     {
         // Integer Random.Range excludes the upper bound, so this picks from 36 to 41.
         int rewardType = UnityEngine.Random.Range(36, 42);
-        // Redraws until it lands on a type with progress under 52.
-        while (SingletonBase<PlayerCashTurnTableData>.Instance.GetRewardProgressCount((PropType)rewardType) >= 52)
+        bool anyUnder52 = false;
+        for (int t = 36; t < 42; t++)
+        {
+            if (SingletonBase<PlayerCashTurnTableData>.Instance.GetRewardProgressCount((PropType)t) < 52)
+            {
+                anyUnder52 = true;
+            }
+        }
+        // When any type has progress under 52, redraws until it lands on one.
+        while (anyUnder52 && SingletonBase<PlayerCashTurnTableData>.Instance.GetRewardProgressCount((PropType)rewardType) >= 52)
         {
             rewardType = UnityEngine.Random.Range(36, 42);
         };
