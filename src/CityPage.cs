@@ -56,7 +56,7 @@ public class CityPage : BasePage
         // Flight time scales with distance at 2200 units per second, with a floor of 0.38s. For
         // example, 1100 units takes 0.5s, and 300 units is clamped to 0.38s.
         float duration = Mathf.Max(distance / 2200, 0.38f);
-        upEff.transform.DOLocalPath(path, duration, PathType.CatmullRom, PathMode.Full3D)
+        upEff.transform.DOPath(path, duration, PathType.CatmullRom, PathMode.Full3D)
             .SetEase(Ease.InOutCubic)
             .OnComplete(() => {
             upEff.gameObject.SetActive(false);

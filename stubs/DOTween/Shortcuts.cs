@@ -50,9 +50,9 @@ namespace DG.Tweening
                 return DOTween.Lerp(a, b, k) + new Vector3(0, jumpPower * 4 * hop * (1 - hop), 0);
             }, target);
 
-        /// Moves through the path's points (from the current local position), straight between them.
-        public static TweenerCore<Vector3> DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
-            => DOTween.Make(() => target.localPosition, v => target.localPosition = v, path[path.Length - 1], duration, (a, b, k) => PathPoint(a, path, k), target);
+        /// Moves through the path's world points (from the current position), straight between them.
+        public static TweenerCore<Vector3> DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+            => DOTween.Make(() => target.position, v => target.position = v, path[path.Length - 1], duration, (a, b, k) => PathPoint(a, path, k), target);
 
         static Vector3 PathPoint(Vector3 start, Vector3[] path, float k)
         {
