@@ -57,6 +57,12 @@ public class CombineMesh : MonoBehaviour
             }
 
             //合并后销毁garbage
+            if (mFArray[i].gameObject == gameObject)
+            {
+                Destroy(mr);
+                Destroy(mFArray[i]);
+                continue;
+            }
             var go = mFArray[i].transform;
             // Children are moved up to the grandparent first so destroying this object does not
             // take them with it.
