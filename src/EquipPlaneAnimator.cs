@@ -17,7 +17,7 @@ public class EquipPlaneAnimator : MonoBehaviour
     }
     private void OnDisable()
     {
-       anim = GetComponentInChildren<Animator>();
+       anim = GetComponentInChildren<Animator>(true);
        // CullCompletely halts animation while no renderer is visible.
        anim.cullingMode = AnimatorCullingMode.CullCompletely;
     }
