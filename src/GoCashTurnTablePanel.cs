@@ -69,7 +69,6 @@ public class GoCashTurnTablePanel : BasePanel
             lights[i].transform.GetChild(1).gameObject.SetActive(false);
             lights[i].transform.GetChild(2).gameObject.SetActive(false);
         }
-        SingletonBase<PlayerFreeToyData>.Instance.DrawCount++;
 
         // Running start time for the staggered entrance: title at 0.35s, Go button fade at 0.5s.
         float contentDelay = 0;
