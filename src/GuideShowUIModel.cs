@@ -120,6 +120,11 @@ public class GuideShowUIModel : MonoBehaviour
 
     public void LoadPlane(int id)
     {
+        if (particlePool == null)
+        {
+            particlePool = PoolManager.Pools["ParticlePool"];
+        }
+
         if (this.id != id)
         {
             UnLoadPlane();
@@ -152,6 +157,11 @@ public class GuideShowUIModel : MonoBehaviour
 
     public void LoadWing(int id, PanelType panelType)
     {
+        if (modelPool == null)
+        {
+            modelPool = PoolManager.Pools["ModelPool"];
+        }
+
         if (this.id != id)
         {
             UnLoadModel();
@@ -205,6 +215,13 @@ public class GuideShowUIModel : MonoBehaviour
     {
         if (this.id != id)
         {
+            if (modelGO != null)
+            {
+                if (particlePool.IsSpawned(modelGO.transform))
+                    UnLoadTreasure();
+                else
+                    UnLoadModel();
+            }
             this.id = id;
             // For example, id 2 gives "baoxiang2TimeLine".
             string prefabName = string.Format("baoxiang{0}TimeLine",id);
@@ -243,6 +260,7 @@ public class GuideShowUIModel : MonoBehaviour
         {
             modelPool.Despawn(modelGO.transform);
             modelGO = null;
+            id = -1;
         }
     }
 

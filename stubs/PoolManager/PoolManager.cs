@@ -80,6 +80,8 @@ namespace PathologicalGames
             return inst;
         }
 
+        public bool IsSpawned(Transform instance) => instance != null && owners.TryGetValue(instance, out var pp) && pp.spawned.Contains(instance);
+
         Transform NewInstance(PrefabPool pp)
         {
             var inst = Instantiate(pp.prefab);
