@@ -58,8 +58,11 @@ public class JellyEffect : EffectBase {
     }
 
     public void Recycle() {
-        WorkingMesh = null;
         meshFilter.sharedMesh = OriginalMesh;
+        if (WorkingMesh != null) {
+            if (Application.isPlaying) Destroy(WorkingMesh); else DestroyImmediate(WorkingMesh);
+        }
+        WorkingMesh = null;
         MeshManager.Instance.RecycleVertexRubber(vr);
         vr.Clear();
     }
