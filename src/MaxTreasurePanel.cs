@@ -15,6 +15,7 @@ public class MaxTreasurePanel : BasePanel
     /// </summary>
     int treasureId;//1,2,3
     public Image treasureIcon;
+    bool rollChangeStarted;
     public TextMeshProUGUI bottomTipTxt;
 
 
@@ -27,6 +28,7 @@ public class MaxTreasurePanel : BasePanel
     public override void Show()
     {
         base.Show();
+        rollChangeStarted = false;
         MonoSingletonBase<AdManager>.Instance.ShowAD(ADType.NativeStartAD, ADSpot.MaxTreasurePanelStart);
         tipsTxt.text = string.Format("是否观看广告直接打开{0}", TreasureSetting.Instance.GetTreasureSetting(treasureId).treasureName);
 
@@ -233,6 +235,7 @@ public class MaxTreasurePanel : BasePanel
 
                 if (BuildSetting.Instance.isOpenFreeToy)
                 {
+                    rollChangeStarted = true;
                     GetRollChangePanel.Instance.InitData(OpenTreasure, true);
                     UIManager.Instance.ShowPanel(PanelType.GetRollChangePanel);
                 }
@@ -281,9 +284,9 @@ public class MaxTreasurePanel : BasePanel
     {
         base.Hide();
         MonoSingletonBase<AdManager>.Instance.ShowAD(ADType.NativeEndAD, ADSpot.MaxTreasurePanelEnd);
-        // With the free toy option on, resuming is left to the flow started from
-        // GetRollChangePanel.
-        if (!BuildSetting.Instance.isOpenFreeToy)
+        // With the free toy option on and GetRollChangePanel opened, resuming is left to the
+        // flow started from GetRollChangePanel.
+        if (!BuildSetting.Instance.isOpenFreeToy || !rollChangeStarted)
         {
             MonoSingletonBase<GameController>.Instance.Resume();
         }
