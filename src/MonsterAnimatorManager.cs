@@ -11,7 +11,11 @@ public class MonsterAnimatorManager : MonoBehaviour
 
         // Animation events call methods on the Animator's own GameObject, so the receiver is added
         // there.
-        var ame = animator.gameObject.AddComponent<MonsterAnimatorEventManager>();
+        var ame = animator.gameObject.GetComponent<MonsterAnimatorEventManager>();
+        if (ame == null)
+        {
+            ame = animator.gameObject.AddComponent<MonsterAnimatorEventManager>();
+        }
         ame.Init();
     }
 
