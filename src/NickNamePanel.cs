@@ -97,7 +97,7 @@ public class NickNamePanel : BasePanel
         }
         //正常读写
         var dic = Json.Deserialize(result) as Dictionary<string, object>;
-        int status = (int)dic["error"];
+        int status = System.Convert.ToInt32(dic["error"]);
         if (status == 0)
         {
             RankPanel.Instance.SendUpdateRequest();
