@@ -51,6 +51,13 @@ public class PlaneItem : MonoBehaviour
         trackPoint = TrackPointMgr.Instance.RegistTrackPoint(redDot, TrackPointType.EquipPlaneItem, TrackPointType.EquipPlanePageTap);
     }
 
+    private void OnDestroy()
+    {
+        PlayerEquipData.Instance.PlaneClipChange -= PlaneDataChangeEvent;
+        PlayerEquipData.Instance.PlaneLevelChange -= PlaneDataChangeEvent;
+        PlayerEquipData.Instance.SelectPlaneIdChange -= SelectPlaneIdChangeEvent;
+    }
+
     public void Init(int index)
     {
         planeId = index;
@@ -62,8 +69,11 @@ public class PlaneItem : MonoBehaviour
 
         SetData();
 
-        // Handlers are added on every Init and never removed here, so repeated Init or Refresh
-        // stacks duplicate subscriptions.
+        // Handlers are removed before being added, so repeated Init or Refresh keeps one
+        // subscription each.
+        PlayerEquipData.Instance.PlaneClipChange -= PlaneDataChangeEvent;
+        PlayerEquipData.Instance.PlaneLevelChange -= PlaneDataChangeEvent;
+        PlayerEquipData.Instance.SelectPlaneIdChange -= SelectPlaneIdChangeEvent;
         PlayerEquipData.Instance.PlaneClipChange += PlaneDataChangeEvent;
         PlayerEquipData.Instance.PlaneLevelChange += PlaneDataChangeEvent;
         PlayerEquipData.Instance.SelectPlaneIdChange += SelectPlaneIdChangeEvent;
