@@ -211,10 +211,14 @@ public class PlayerPropControl : MonoBehaviour
 
     private void EndDoubleScore()
     {
+        bool wasDoubleScore = GameData.Instance.IsDoubleScore;
         GameData.Instance.IsDoubleScore = false;
         // Halving undoes the doubling; the clamp keeps the multiple at least 1 if it was already
         // below 2.
-        GameData.Instance.ScoreMultiple /= 2;          //结束双倍得分
+        if (wasDoubleScore)
+        {
+            GameData.Instance.ScoreMultiple /= 2;          //结束双倍得分
+        }
         if (GameData.Instance.ScoreMultiple < 1)
         {
             GameData.Instance.ScoreMultiple = 1;
