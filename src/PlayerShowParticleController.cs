@@ -84,6 +84,10 @@ public class PlayerShowParticleController : MonoBehaviour {
         {
             return;
         }
+        if (index != particleIndex)
+        {
+            HideParticle();
+        }
         particleIndex = index;
         if (playerIndex == 0 && particleIndex == 0)
         {
@@ -153,6 +157,10 @@ public class PlayerShowParticleController : MonoBehaviour {
     void TailuoShowParticle()
     {
         
+        if (tailuoParTran != null)
+        {
+            return;
+        }
         tailuoParTran = pool.Spawn("FX_tailuo_zhanshi01");
         tailuoParTran.parent = tranControl.breast;
         tailuoParTran.localPosition = Vector3.zero;
@@ -204,6 +212,10 @@ public class PlayerShowParticleController : MonoBehaviour {
             return;
         }
 
+        if (showPSTran != null)
+        {
+            return;
+        }
         showPSTran = pool.Spawn(particleName);
         // Parented to this object's parent rather than a bone, so the effect stays at the
         // character's root.
@@ -233,6 +245,10 @@ public class PlayerShowParticleController : MonoBehaviour {
     /// </summary>
     void Jack2ShowParticle()
     {
+        if (jack2LeftBox != null || jack2RightBox != null)
+        {
+            return;
+        }
         jack2LeftBox = pool.Spawn("FX_jack_zhanshi02_1");
         jack2LeftBox.parent = tranControl.boxLeft;
         jack2LeftBox.localPosition = Vector3.zero;
