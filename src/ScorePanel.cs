@@ -459,7 +459,7 @@ public class ScorePanel : BasePanel
         int treasureHitNum = tempAddBoxHitNum;
         // The fill animates to at most one box's worth. For example, with 75 hits and 50 per box
         // it stops at 50/50.
-        int tempAddCount = Math.Min(addCount, treasureHitNum);
+        tempAddCount = Math.Min(addCount, treasureHitNum);
         float tweenTotalTime = 0.6f;
 
         int initTxtValue = 0;
