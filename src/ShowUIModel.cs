@@ -199,6 +199,7 @@ public class ShowUIModel : MonoBehaviour
     {
         if (this.id != id)
         {
+            if (modelGO != null && modelPool.IsSpawned(modelGO.transform)) UnLoadModel(); else UnLoadTreasure();
             this.id = id;
             // The prefab name is built from id, for example id 2 gives "baoxiang2TimeLine". This
             // object comes from ParticlePool but is stored in modelGO, so it must be released with
@@ -224,8 +225,7 @@ public class ShowUIModel : MonoBehaviour
         }
     }
     /// <summary>
-    /// id is left unchanged. A later Load call with the same id finds modelGO null and spawns
-    /// nothing.
+    /// id is reset, so a later Load call with the same id spawns again.
     /// </summary>
     public void UnLoadModel()
     {
@@ -234,6 +234,7 @@ public class ShowUIModel : MonoBehaviour
             modelPool.Despawn(modelGO.transform);
             modelGO = null;
         }
+        this.id = -1;
     }
 
     public void UnLoadPlane()
