@@ -66,7 +66,7 @@ public class TaskCheckManager:SingletonBase<TaskCheckManager>
                 case TaskType.CityMaxUpgrade:    // 解锁到指定罐子 以后 升级一个罐子
                     // MaxCityIndex is zero-based and logicID[0] one-based, so reaching index
                     // logicID[0]-1 counts as done.
-                    if (SingletonBase<PlayerData>.Instance.MaxCityIndex + 1 > logicID[0])
+                    if (SingletonBase<PlayerData>.Instance.MaxCityIndex + 1 >= logicID[0])
                         SingletonBase<PlayerTaskData>.Instance.TaskCount = 1;
                     else
                         SingletonBase<PlayerTaskData>.Instance.TaskCount = 0;
