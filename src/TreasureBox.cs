@@ -35,6 +35,11 @@ public class TreasureBox : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        TreasureMgr.Instance.treasureStateChange -= Instance_TreasureStateChange;
+    }
+
     private void Instance_TreasureStateChange()
     {
         for (int i = 0; i < boxItems.Count; i++)
