@@ -40,6 +40,8 @@ public class TurnTableMgr : MonoSingletonBase<TurnTableMgr>
             turnTableAwards1.Add(new TurnTableAward(awardList[i]));
         }
 
+        // Wheel slot taken out of this spin's lists, or -1 when every slot stays.
+        int removedSlot = -1;
         //金转,双倍的时候是周转
         if (turnTableData.id == 2 && SingletonBase<PlayerData>.Instance.MaxCityIndex > 0)
         {
@@ -101,6 +103,7 @@ public class TurnTableMgr : MonoSingletonBase<TurnTableMgr>
                 {
                     probabilityList.RemoveAt(removeIndex);
                     turnTableAwards1.RemoveAt(removeIndex);
+                    removedSlot = removeIndex;
                 }
                 
             }
@@ -131,7 +134,7 @@ public class TurnTableMgr : MonoSingletonBase<TurnTableMgr>
         }
 	    
         //换算角度
-        float angle = index * 60;
+        float angle = (removedSlot != -1 && index >= removedSlot ? index + 1 : index) * 60;
         // Each slot spans 60 degrees, six to a circle. Index 2 gives 120, so the wheel turns to
         // 240.
         angle = 360 - angle;
