@@ -24,6 +24,11 @@ public class TweenRedDot : MonoBehaviour
         MonoSingletonBase<GuidePanel>.Instance.onGuideStepChange += Instance_OnGuideStepChange;
     }
 
+    private void OnDestroy()
+    {
+        MonoSingletonBase<GuidePanel>.Instance.onGuideStepChange -= Instance_OnGuideStepChange;
+    }
+
     private void Instance_OnGuideStepChange(GuideStep guideStep)
     {
         // Entering the task page stops the shake. Any other step restarts it.
