@@ -287,6 +287,7 @@ public class UIPanelTween : MonoBehaviour
             onCloseCB();
             gameObject.GetComponent<BasePanel>().isClosing = false;
             gameObject.SetActive(false);
+            return;
         }
 
         DOTween.Kill("Show" + transform.name, true);
@@ -350,8 +351,11 @@ public class UIPanelTween : MonoBehaviour
         {
             onCloseCB();
         }
-        BG.SetParent(transform);
-        BG.SetSiblingIndex(0);
+        if (BG != null)
+        {
+            BG.SetParent(transform);
+            BG.SetSiblingIndex(0);
+        }
         gameObject.SetActive(false);
     }
 }
