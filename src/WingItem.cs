@@ -42,6 +42,14 @@ public class WingItem : MonoBehaviour
         trackPoint = TrackPointMgr.Instance.RegistTrackPoint(redDot, TrackPointType.EquipWingItem, TrackPointType.EquipWingPageTap);
 
     }
+
+    private void OnDestroy()
+    {
+        PlayerEquipData.Instance.WingClipChange -= WingDataChangeEvent;
+        PlayerEquipData.Instance.WingLevelChange -= WingDataChangeEvent;
+        PlayerEquipData.Instance.SelectWingIdChange -= SelectWingIdChangeEvent;
+    }
+
     public void Refresh()
     {
         // Re-runs Init, which also re-subscribes the change handlers each time.
@@ -59,7 +67,10 @@ public class WingItem : MonoBehaviour
 
         SetData();
 
-        // These subscriptions are never removed here; each Init adds another copy.
+        // Previous subscriptions are removed first so each Init keeps a single copy; OnDestroy removes them.
+        PlayerEquipData.Instance.WingClipChange -= WingDataChangeEvent;
+        PlayerEquipData.Instance.WingLevelChange -= WingDataChangeEvent;
+        PlayerEquipData.Instance.SelectWingIdChange -= SelectWingIdChangeEvent;
         PlayerEquipData.Instance.WingClipChange += WingDataChangeEvent;
         PlayerEquipData.Instance.WingLevelChange += WingDataChangeEvent;
         PlayerEquipData.Instance.SelectWingIdChange += SelectWingIdChangeEvent;
