@@ -20,19 +20,20 @@ public class CashTurnTableMgr : MonoSingletonBase<CashTurnTableMgr>
         {
             // Progress is a fraction of the maximum, e.g. 26 of 52 gives 0.5.
             var progrss = GetFreeToyProgree(list[i].propType);
-            if (progrss >= 0.4f)
+            if (progrss >= 0.8667f)
             {
-                list[i].pb = list[i].pb * 1 / 3;
+                list[i].pb = 0;
             }
             else if (progrss >= 0.6f)
             {
                 list[i].pb = list[i].pb * 2 / 3;
             }
-            else  if(progrss >= 0.8667f)
+            else  if(progrss >= 0.4f)
             {
-                list[i].pb = 0;
+                list[i].pb = list[i].pb * 1 / 3;
             }
         }
+        propWeights = list.Select(x => x.pb).ToList();
         // The index picked here also sets the stop angle, so it must match the slot order on the
         // wheel.
         int index = ProbabilityMgr.GetRand(propWeights);
