@@ -200,9 +200,9 @@ public class RankPanel : BasePanel
         Dictionary<string, object> jsonResult = MiniJSON.Json.Deserialize(result) as Dictionary<string, object>;
         try
         {
-            // A missing key, or a value boxed as another type, throws here. The exception is only
+            // A missing key, or a value that is not a number, throws here. The exception is only
             // logged, and the panel stays in the waiting view.
-            int byState = (int)jsonResult["error"];
+            int byState = System.Convert.ToInt32(jsonResult["error"]);
             if (byState == 0)
             {
                 SendTopRequest();
@@ -228,7 +228,7 @@ public class RankPanel : BasePanel
         Dictionary<string, object> jsonResult = MiniJSON.Json.Deserialize(result) as Dictionary<string, object>;
         try
         {
-            int byState = (int)jsonResult["error"];
+            int byState = System.Convert.ToInt32(jsonResult["error"]);
             if (byState == 0)
             {
                 HideNetContent();

@@ -1,6 +1,6 @@
 // Replacement for MiniJSON (outside code): Json.Deserialize/Serialize hand on to Newtonsoft.Json.
 // Deserialize gives MiniJSON's shapes: Dictionary<string, object>, List<object>, string, bool, double,
-// and whole numbers as int (long when they do not fit), since the callers unbox numbers with (int).
+// and whole numbers as long.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -26,7 +26,7 @@ namespace MiniJSON
             {
                 case JTokenType.Object: return ((JObject)t).Properties().ToDictionary(p => p.Name, p => Convert(p.Value));
                 case JTokenType.Array: return t.Select(Convert).ToList();
-                case JTokenType.Integer: var l = t.Value<long>(); return l >= int.MinValue && l <= int.MaxValue ? (object)(int)l : l;
+                case JTokenType.Integer: return t.Value<long>();
                 case JTokenType.Float: return t.Value<double>();
                 case JTokenType.Boolean: return t.Value<bool>();
                 case JTokenType.Null: case JTokenType.Undefined: return null;
