@@ -251,6 +251,7 @@ public class GuideShowUIModel : MonoBehaviour
         {
             particlePool.Despawn(modelGO.transform);
             modelGO = null;
+            id = -1;
         }
     }
 
@@ -270,6 +271,7 @@ public class GuideShowUIModel : MonoBehaviour
         {
             particlePool.Despawn(planeGO.transform);
             planeGO = null;
+            id = -1;
         }
     }
 }

@@ -222,6 +222,7 @@ public class ShowUIModel : MonoBehaviour
         {
             particlePool.Despawn(modelGO.transform);
             modelGO = null;
+            this.id = -1;
         }
     }
     /// <summary>
@@ -243,6 +244,7 @@ public class ShowUIModel : MonoBehaviour
         {
             particlePool.Despawn(planeGO.transform);
             planeGO = null;
+            this.id = -1;
         }
     }
 }
