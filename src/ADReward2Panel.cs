@@ -25,6 +25,7 @@ public class ADReward2Panel : BasePanel
     public Image icon2;
     public GameObject allBtn;
     private Dictionary<PropType, string> descDic;
+    bool isRewardShown;
 
     public override void Init()
     {
@@ -45,6 +46,7 @@ public class ADReward2Panel : BasePanel
         MonoSingletonBase<HandPanel>.Instance.Show(HandShowType.ADReward2Panel);
         // The game stays paused until a reward panel's OnClose, Hide, or a failed ad resumes it.
         MonoSingletonBase<GameController>.Instance.Pause();
+        isRewardShown = false;
         
         modelImg.gameObject.SetActive(true);
         showUIModel.gameObject.SetActive(true);
@@ -131,6 +133,7 @@ public class ADReward2Panel : BasePanel
             MonoSingletonBase<GameController>.Instance.Resume();
         };
         OnGet(propType1);
+        isRewardShown = true;
         RewardPanel.Instance.InitData((int)propType1, 1);
         UIManager.Instance.ShowPanel(PanelType.RewardPanel);
     }
@@ -155,6 +158,7 @@ public class ADReward2Panel : BasePanel
             MonoSingletonBase<GameController>.Instance.Resume();
         };
         OnGet(propType2);
+        isRewardShown = true;
         RewardPanel.Instance.InitData((int)propType2, 1);
         UIManager.Instance.ShowPanel(PanelType.RewardPanel);
     }
@@ -204,6 +208,7 @@ public class ADReward2Panel : BasePanel
                             UIManager.Instance.ShowPanel(PanelType.GetRollChangePanel);
                         };
                     }
+                    isRewardShown = true;
                     RewardPanel.Instance.InitData(new[] { (int)propType1, (int)propType2 }, new[] { 1, 1 });
                     UIManager.Instance.ShowPanel(PanelType.RewardPanel);
                 }
@@ -228,8 +233,8 @@ public class ADReward2Panel : BasePanel
     {
         base.Hide();
         MonoSingletonBase<AdManager>.Instance.ShowAD(ADType.NativeEndAD, ADSpot.ADReward2PanelEnd);
-        // With free toy on, the game is not resumed here.
-        if (!BuildSetting.Instance.isOpenFreeToy)
+        // With free toy on and a reward panel shown, the game is not resumed here.
+        if (!BuildSetting.Instance.isOpenFreeToy || !isRewardShown)
         {
             MonoSingletonBase<GameController>.Instance.Resume();
         }
