@@ -256,6 +256,40 @@ public class RewardTests : GameHarness
     }
 
     [Fact]
+    public void TheCashWheelPassesOverNearlyCollectedPrizesAndItsBoxesOpenWhenAllAreCollected()
+    {
+        LaunchToHome();
+        // Every prize but the last is at 47 of 52 (over 0.8667 of it), so no draw may give one.
+        var slots = CashTurnTableSetting.Instance.cashRewardLottery;
+        foreach (var slot in slots.Take(5)) Cash.AddRewardProgressCount(slot.propType, 47);
+        PropType left = slots[5].propType;
+        Cash.LotteryTotalCount = 5;
+        MainPage.Instance.OnCashTurnTableClick();
+        Engine.RunFor(1f);
+        CashTurnTablePanel panel = CashTurnTablePanel.Instance;
+        Engine.Seed(3);
+        panel.TurnClick();
+        Engine.RunFor(9f);
+        TakeCashPrize(CashReward1Panel.Instance);
+        Assert.Equal(left, Cash.GetRewardRecords().Last().propType);
+        int progress = Cash.GetRewardProgressCount(left);
+        Engine.Seed(3);
+        UIManager.Instance.ShowPanel(PanelType.CashLuckyRewardPanel);
+        Engine.RunFor(1f);
+        Assert.Equal(progress + 1, Cash.GetRewardProgressCount(left));
+        UnityEngine.Object.FindObjectOfType<CashLuckyRewardPanel>().OnCloseClick();
+        Engine.RunFor(1f);
+
+        // With every prize collected, the box of 5 spins still opens.
+        foreach (var slot in slots) Cash.AddRewardProgressCount(slot.propType, 52);
+        Cash.UselotteryCount = 5;
+        panel.OnBox1Click();
+        Engine.RunFor(1f);
+        Assert.Equal(PanelType.CashReward2Panel, UIManager.Instance.CurPanelType);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void TheCashWheelsDayCountsResetDailyAndItsPrizesWeekly()
     {
         LaunchToHome();

@@ -129,6 +129,17 @@ public class RunRulesTests : GameHarness
         Assert.False(Data.IsPause || Open(PanelType.ADReward2Panel) || Open(PanelType.RewardPanel));
         Assert.True(Running(ADReward2Panel.Instance.desc1Txt.text) && Running(ADReward2Panel.Instance.desc2Txt.text));
 
+        // Closing either offer without taking anything lets the run go on.
+        foreach (BasePanel offer in new BasePanel[] { ADReward3Panel.Instance, ADReward2Panel.Instance })
+        {
+            UIManager.Instance.ShowPanel(offer.panelType);
+            Engine.RunFor(1f);
+            Assert.True(Data.IsPause);
+            offer.OnCloseClick();
+            Engine.RunFor(1f);
+            Assert.False(Data.IsPause || Open(offer.panelType));
+        }
+
         Dump();
         Assert.Empty(Engine.Exceptions);
     }
@@ -235,6 +246,25 @@ public class RunRulesTests : GameHarness
         Assert.Equal(score, Save.ScoreRecord);
         Assert.Equal(energyBefore + energy, Save.GetPropNum(PropType.Energy));
         Assert.Equal(30, Save.HitMonster);
+    }
+
+    [Fact]
+    public void AChestEarnedOnTheResultsLetsTheBarFillOnOnceThePopupsClose()
+    {
+        // 30 hits carried and 45 in this run make a chest of 50 with the rest left over; the bar
+        // fills on with the rest once the new-chest and lucky-bag popups are gone.
+        StartRun(() => Save.HitMonster = 30);
+        Data.HitMonster = 45;
+        Die();
+        Until(() => Open(PanelType.NewTreasurePanel), 15);
+        Assert.Equal("50/50", ScorePanel.Instance.treasureSliderTxt.text);
+        Until(() => !Open(PanelType.NewTreasurePanel), 3);
+        Object.FindObjectOfType<CashLuckyRewardPanel>().OnCloseClick();
+        Engine.RunFor(2f);
+        Assert.True(Save.HitMonster > 0);
+        Assert.Equal(Save.HitMonster + "/50", ScorePanel.Instance.treasureSliderTxt.text);
+        Dump();
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
