@@ -341,7 +341,7 @@ public class ADReward3Panel : BasePanel
         switch (propType)
         {
             case PropType.Magnet:
-                PlayerController.Instance.playerPropController.StartMagnet((int)count);
+                PlayerController.Instance.playerPropController.StartMagnet(count);
                 break;
             case PropType.Shield:
                 if (count == 2)
@@ -366,7 +366,7 @@ public class ADReward3Panel : BasePanel
                 }
                 break;
             case PropType.DoubleScore:
-                PlayerController.Instance.playerPropController.StartDoubleScore((int)count);
+                PlayerController.Instance.playerPropController.StartDoubleScore(count);
                 break;
             case PropType.FreeReborn:
                 SingletonBase<GameData>.Instance.FreeRebornCount += 1;

@@ -27,7 +27,7 @@ public class BleakWordData:MonoBehaviour
         {
             // With CRLF endings every later piece starts with '\n', so "\nfoo" splits into "" and
             // "foo" and the second part is kept.
-            string[] one = temp1[i].ToString().Split('\n');
+            string[] one = temp1[i].Split('\n');
             if (one[Math.Min(one.Length - 1, 1)].Length == 0)
             {
                 continue;

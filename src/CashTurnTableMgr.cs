@@ -55,7 +55,7 @@ public class CashTurnTableMgr : MonoSingletonBase<CashTurnTableMgr>
         var cur = SingletonBase<PlayerCashTurnTableData>.Instance.GetRewardProgressCount(propType);
         var max = CashTurnTableSetting.Instance.GetCashRewardMaxCount(propType);
         // Dividing by a zero max gives infinity or NaN, not an exception.
-        return cur * 1f / max*1f;
+        return cur * 1f / max;
     }
 
     /// <summary>

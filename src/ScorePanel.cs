@@ -450,7 +450,7 @@ public class ScorePanel : BasePanel
         int boxNum = tempAddBoxHitNum;
 
         treasureSliderTxt.text = initValue + "/" + boxNum;
-        treasureSlider.value = (initValue * 1f / boxNum) * 1f;
+        treasureSlider.value = initValue * 1f / boxNum;
         treasureTweenFinish = false;
     }
 
@@ -467,7 +467,7 @@ public class ScorePanel : BasePanel
         if (initValue > 0)
         {
             treasureSliderTxt.text = initValue + "/" + treasureHitNum;
-            treasureSlider.value = (initValue * 1f / treasureHitNum) * 1f;
+            treasureSlider.value = initValue * 1f / treasureHitNum;
             initTxtValue = initValue;
         }
         else
