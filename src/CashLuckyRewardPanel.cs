@@ -178,7 +178,7 @@ public class CashLuckyRewardPanel : BasePanel
         List<CashRewardLottery> newConfigList = Util.DeepCloneObject<List<CashRewardLottery>>(CashTurnTableSetting.Instance.cashRewardLottery);
         for (int i = 0; i < newConfigList.Count; i++)
         {
-            float progress = GetFreeToyProgree(newConfigList[i].propType);
+            float progress = GetCashRewardProgress(newConfigList[i].propType);
             if (progress >= 0.8667f)
                 newConfigList[i].pb = 0;
             else if (progress >= 0.6f)
@@ -204,7 +204,7 @@ public class CashLuckyRewardPanel : BasePanel
     /// <summary>
     /// 获取商品进度
     /// </summary>
-    private float GetFreeToyProgree(PropType propType)
+    private float GetCashRewardProgress(PropType propType)
     {
         int itemRewardProgressCount = SingletonBase<PlayerCashTurnTableData>.Instance.GetRewardProgressCount(propType);
         int itemRewardMaxCount = CashTurnTableSetting.Instance.GetCashRewardMaxCount(propType);

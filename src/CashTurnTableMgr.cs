@@ -19,7 +19,7 @@ public class CashTurnTableMgr : MonoSingletonBase<CashTurnTableMgr>
         for (int i = 0; i < list.Count; i++)
         {
             // Progress is a fraction of the maximum, e.g. 26 of 52 gives 0.5.
-            var progrss = GetFreeToyProgree(list[i].propType);
+            var progrss = GetCashRewardProgress(list[i].propType);
             if (progrss >= 0.8667f)
             {
                 list[i].pb = 0;
@@ -50,7 +50,7 @@ public class CashTurnTableMgr : MonoSingletonBase<CashTurnTableMgr>
     /// </summary>
     /// <param name="propType"></param>
     /// <returns></returns>
-    private float GetFreeToyProgree(PropType propType)
+    private float GetCashRewardProgress(PropType propType)
     {
         var cur = SingletonBase<PlayerCashTurnTableData>.Instance.GetRewardProgressCount(propType);
         var max = CashTurnTableSetting.Instance.GetCashRewardMaxCount(propType);
