@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 20-22: planes and wings, roles, city buildings.</summary>
+/// <summary>Planes and wings, roles, city buildings.</summary>
 public class EquipmentTests : GameHarness
 {
     PlayerData data => SingletonBase<PlayerData>.Instance;

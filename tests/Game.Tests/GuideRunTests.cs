@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 19, the guide run: a fresh save's first run stops at each GuideProp of the guide section
+/// <summary>The guide run: a fresh save's first run stops at each GuideProp of the guide section
 /// and goes on only when the player does what the GuidePanel step asks.</summary>
 public class GuideRunTests : GameHarness
 {

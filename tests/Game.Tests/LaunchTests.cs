@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 and 25: the launch to the home screen, and what a session saves.</summary>
+/// <summary>The launch to the home screen, and what a session saves.</summary>
 public class LaunchTests : GameHarness
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7-10: treasure chests, the lucky wheel, the cash wheel and the free toy lottery.</summary>
+/// <summary>Treasure chests, the lucky wheel, the cash wheel and the free toy lottery.</summary>
 public class RewardTests : GameHarness
 {
     static PlayerData Data => SingletonBase<PlayerData>.Instance;

@@ -5,7 +5,7 @@ using Xunit;
 using Xunit.Abstractions;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 3 to 6: power-ups and gates, pause and resume, revive, and the results of a run.</summary>
+/// <summary>Power-ups and gates, pause and resume, revive, and the results of a run.</summary>
 public class RunRulesTests : GameHarness
 {
     readonly ITestOutputHelper output;

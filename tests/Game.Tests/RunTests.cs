@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 2 and 26: a run from the start button to the results, and the autoplay robot.</summary>
+/// <summary>A run from the start button to the results, and the autoplay robot.</summary>
 public class RunTests : GameHarness
 {
     static PlayerController Player => PlayerController.Instance;

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 14, 15, 17, 18, 23 and 24: sign-in, shop, leaderboard, settings, resources by ad, localised text.</summary>
+/// <summary>Sign-in, shop, leaderboard, settings, resources by ad, localised text.</summary>
 public class ServiceTests : GameHarness
 {
     static T Live<T>() where T : Object => Object.FindObjectOfType<T>();

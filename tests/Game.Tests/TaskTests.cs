@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 11, 12, 13, 16 and 19: daily tasks, main-line tasks, achievements, offline reward, tutorial.</summary>
+/// <summary>Daily tasks, main-line tasks, achievements, offline reward, tutorial.</summary>
 public class TaskTests : GameHarness
 {
     [Fact]

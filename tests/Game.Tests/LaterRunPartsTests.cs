@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 3, the parts of a run met later on: the sky city and back, a turn door, an attack wave.</summary>
-public class RunGapsTests : GameHarness
+/// <summary>The parts of a run met later on: the sky city and back, a turn door, an attack wave.</summary>
+public class LaterRunPartsTests : GameHarness
 {
     static GameData Data => SingletonBase<GameData>.Instance;
     static PlayerData Save => SingletonBase<PlayerData>.Instance;
