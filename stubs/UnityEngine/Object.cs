@@ -45,7 +45,7 @@ namespace UnityEngine
             if (!o) return;
             Engine.pendingDestroy.Add((o, Time.time + t));
         }
-        public static void DestroyImmediate(Object o) { if (o) Engine.DestroyNow(o); }
+        public static void DestroyImmediate(Object o) => Engine.DestroyNow(o);
         public static void DontDestroyOnLoad(Object o)
         {
             var go = o as GameObject ?? (o as Component)?.gameObject;
